@@ -1,0 +1,75 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Serilog;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Threading.Channels;
+using System.Threading.Tasks;
+using WebSocketSharp;
+
+public partial class ApiClient : IRequestClient
+{
+    /// <summary>
+    /// Requests the server's identity, version and supported request list, caches the result in
+    /// LastRequest, and returns it; returns null without touching the cache when no response
+    /// arrives.
+    /// </summary>
+    public async Task<ClientSettings> GetSettingsAsync()
+    {
+        ApiResponse response = await RequestAsync(Module.r<string>(713894246), null).ConfigureAwait(false);
+        if (response == null)
+        {
+            return null;
+        }
+
+        string id = response.Data.Value<string>(Module.q<string>(-710216154));
+        string name = response.Data.Value<string>(Module.r<string>(-748937712));
+        ClientSettings settings = new ClientSettings
+        {
+            Id = id,
+            Name = name,
+            Items = new List<string>()
+        };
+
+        JToken token;
+        // Items keeps its empty list unless the field is present and is a JSON array, so callers
+        // never see null Items.
+        if (response.Data.TryGetValue(Module.r<string>(-1355021844), out token) && token.Type == JTokenType.Array)
+        {
+            JArray items = (JArray)token;
+            settings.Items = items.ToObject<List<string>>();
+        }
+
+        LastRequest = settings;
+        return settings;
+    }
+
+    private async Task ReadLoopAsync()
+    {
+        // Outer wait blocks until data is available and ends only when the channel is completed;
+        // the inner loop drains everything already queued. Kinds not listed are skipped.
+        while (await receiveQueue.Reader.WaitToReadAsync())
+        {
+            QueuedMessage message;
+            while (receiveQueue.Reader.TryRead(out message))
+            {
+                switch (message.Kind)
+                {
+                    case MessageKind.Hello:
+                        await SendAsync(message.Payload);
+                        break;
+                    case MessageKind.Identified:
+                        await CloseAsync();
+                        break;
+                    case MessageKind.Event:
+                        await ProcessMessageAsync(message.Payload);
+                        break;
+                    case MessageKind.RequestBatchResponse:
+                        await HandleMessageAsync(message.Payload);
+                        break;
+                }
+            }
+        }
+    }
+}

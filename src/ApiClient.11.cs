@@ -1,0 +1,84 @@
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Concurrent;
+using System.Threading.Channels;
+using System.Threading.Tasks;
+
+public partial class ApiClient : IRequestClient
+{
+        /// <summary>
+        /// Single consumer of outgoingQueue: request replies complete their pending tasks here, and
+        /// every other message kind is forwarded to receiveQueue.
+        /// </summary>
+        private async Task HandleMessagesTaskAsync()
+		{
+			while (await outgoingQueue.Reader.WaitToReadAsync())
+			{
+                while (outgoingQueue.Reader.TryRead(out var messageContext))
+                {
+	                if (messageContext.Kind == MessageKind.RequestResponse)
+	                {
+		                await TryHandleMessageAsync(messageContext.Payload);
+	                }
+	                else
+	                {
+						// When receiveQueue is null, non-reply messages are dropped.
+						receiveQueue?.Writer.TryWrite(messageContext);
+	                }
+                }
+			}
+		}
+
+		private async Task HandleEventAsync(JObject payload)
+		{
+			var eventPayload = payload.ToObject<EventPayload>();
+			DispatchAsync(eventPayload);
+		}
+
+        private async Task ReidentifyClientAsync(JObject sessionParameters)
+        {
+	        isConnected2 = true;
+	        var negotiatedRpcVersion = sessionParameters.Value<int>(Module.s<string>(1334204267));
+	        var responseData = new JObject();
+	        responseData[Module.q<string>(927509655)] = negotiatedRpcVersion;
+	        responseData[Module.s<string>(1128932559)] = true;
+	        var activitySub = sessionParameters.SelectToken(Module.o<string>(-1272429825));
+	        if (activitySub != null)
+	        {
+		        if (!JsonTokenHelpers.IsNullOrTokenEmpty(activitySub))
+		        {
+			        var jobject = (JObject)activitySub;
+			        var inputActivityState = jobject[Module.r<string>(1853109035)];
+			        var inputShowState = jobject[Module.s<string>(-576418817)];
+			        // Two-stage SHA-256: serverVersion is concatenated with the first field and
+			        // hashed, then that Base64 result is concatenated with the second field and
+			        // hashed again. Both stages must keep this order to match the server's
+			        // expectation.
+			        var base64Secret = Sha256Base64Hasher.ComputeHash(serverVersion + inputShowState?.ToString());
+			        var base64Response = Sha256Base64Hasher.ComputeHash(base64Secret + inputActivityState?.ToString());
+			        responseData[Module.p<string>(544701866)] = base64Response;
+		        }
+	        }
+	        // Event subscription mask sent with the reply; 2047 has the low eleven bits set.
+	        responseData[Module.s<string>(-1973862631)] = 2047;
+
+	        await NotifyAsync(responseData);
+        }
+
+		private async Task StartSessionAsync()
+		{
+			connectRequested = true;
+			await EnsureSessionAsync(true).ConfigureAwait(false);
+			OnConnected();
+		}
+
+		private async Task TryHandleMessageAsync(JObject obj)
+		{
+			var messageId = obj.Value<string>(Module.r<string>(1695973919));
+
+			// Replies with no matching pending entry, or already removed, are ignored; TryRemove
+			// ensures each pending task is completed at most once.
+			if (pendingReplies.TryRemove(messageId, out var tcs))
+				tcs.SetResult(obj);
+		}
+}

@@ -1,0 +1,54 @@
+using System.Threading.Tasks;
+
+public partial class ApiClient : IRequestClient
+{
+    /// <summary>
+    /// מחזיר רשומה לפי מפתח ותחום.
+    /// </summary>
+    private async Task<Record> FetchRecordAsync(string key, string scope)
+    {
+        return PageBuilder.ToRecord(await FetchRawRecordAsync(key, scope).ConfigureAwait(false));
+    }
+
+    /// <summary>
+    /// טוען את מצב הסשן עבור המזהה; אם המזהה ריק הוא נקרא קודם.
+    /// </summary>
+    private async Task<SessionState> LoadSessionAsync(string identifier)
+    {
+        // An empty or null identifier is replaced by the next message read, so the session is
+        // always loaded for a concrete identifier.
+        if(string.IsNullOrEmpty(identifier))
+            identifier = await ReadMessageAsync().ConfigureAwait(false);
+
+        SceneItemList sceneItems = await ConnectAsync(identifier, true).ConfigureAwait(false);
+        // A null result yields an empty SessionState rather than null, so callers never receive
+        // null here.
+        if(sceneItems == null)
+            return new SessionState();
+
+        return PageBuilder.BuildSession(sceneItems, identifier);
+    }
+
+    /// <summary>
+    /// מחזיר פריט לפי מפתח ותחום.
+    /// </summary>
+    private async Task<Item> GetItemAsync(string key, string scope)
+    {
+        EntryData entry = PageBuilder
+            .ToEntry(await SubscribeAsync(key, scope)
+                .ConfigureAwait(false));
+
+        // Copies only name, id, kind, index and enabled into a plain Item, detached from the
+        // entry.
+        Item item = new Item
+            {
+                Name = entry.Name,
+                ItemId = entry.ItemId,
+                Kind = entry.Kind,
+                Index = entry.Index,
+                Enabled = entry.Enabled
+            };
+
+        return item;
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Serilog;
+using WebSocketSharp;
+
+public partial class ApiClient : IRequestClient
+{
+	[StructLayout(LayoutKind.Auto)]
+	private struct NotifyState : IAsyncStateMachine
+	{
+		public int State;
+
+		public AsyncTaskMethodBuilder Builder;
+
+		public ApiClient Owner;
+
+		public JObject Payload;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IAsyncStateMachine.MoveNext()
+		{
+			int num = State;
+			ApiClient owner = Owner;
+			try
+			{
+				// When not connected nothing is sent, no listener is notified, and the task still
+				// completes.
+				if (owner.isConnected2)
+				{
+					JObject jObject = CreatePayload();
+					SetPayloadField(jObject, Module.o<string>(-1542268176), ToToken(1));
+					// The caller's payload is placed under the request data field as the same
+					// object, not a copy.
+					SetPayloadField(jObject, "requestData", Payload);
+					try
+					{
+						SendText(owner.socket, ToJsonText(jObject, Formatting.None, Array.Empty<JsonConverter>()));
+					}
+					finally
+					{
+						// Nothing here suspends, so the state is always below zero and listeners
+						// are notified even when the send throws.
+						if (num < 0)
+						{
+							// Listeners receive the full envelope that was sent, not only the
+							// caller's payload.
+							owner.heartbeat?.Invoke(owner, jObject);
+						}
+					}
+				}
+			}
+			catch (Exception exception)
+			{
+				State = -2;
+				Builder.SetException(exception);
+				return;
+			}
+			State = -2;
+			Builder.SetResult();
+		}
+
+		[DebuggerHidden]
+		void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+		{
+			Builder.SetStateMachine(stateMachine);
+		}
+
+		internal static JObject CreatePayload()
+		{
+			return new JObject();
+		}
+
+		internal static JToken ToToken(int value)
+		{
+			return value;
+		}
+
+		internal static void SetPayloadField(JObject target, string name, JToken value)
+		{
+			target[name] = value;
+		}
+
+		internal static string ToJsonText(JToken token, Formatting formatting, JsonConverter[] converters)
+		{
+			return token.ToString(formatting, converters);
+		}
+
+		internal static void SendText(WebSocket webSocket, string text)
+		{
+			webSocket.Send(text);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty payload object without any data.
+/// </summary>
+public class EmptyPayload
+{
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Threading;
+using System.Threading.Channels;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Serilog;
+using WebSocketSharp;
+
+/// <summary>
+/// Websocket adapter from OBS Websocket v5 protocol.
+/// </summary>
+public partial class ObsWebsocket : IRequestClient
+{
+    /// <exception cref="Exception"/>
+    private async Task<bool> Authenticate(string passwd, IRequestContext payload)
+    {
+        // The salt is appended to the password and hashed, then the challenge is appended to that
+        // result and hashed again; both steps go through Sha256Base64Hasher, so the order of
+        // concatenation matters.
+        string response = Sha256Base64Hasher.ComputeHash(Sha256Base64Hasher.ComputeHash(passwd + payload.Salt) + payload.Challenge);
+
+        var json = new JObject
+        {
+            { "", (JToken) response },
+        };
+
+        try
+        {
+            // The hashed response must be sent before OpenAsync(true), and IsConnected becomes
+            // true only if both calls complete.
+            await FetchJsonAsync2("", json).ConfigureAwait(false);
+            await OpenAsync(true).ConfigureAwait(false);
+
+            IsConnected = true;
+        }
+        catch (ProtocolException)
+        {
+            // A ProtocolException leaves the client disconnected and closing; disconnect
+            // subscribers hear of it before the socket is closed. Other exceptions propagate to
+            // the caller.
+            IsConnected = false;
+            isClosing = true;
+            log.Error("");
+            var handler = this.disconnectedHandler;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+
+            this.CloseSocket();
+        }
+
+        return IsConnected;
+    }
+
+    /// <summary>
+    /// Initializes websocket connector.
+    /// </summary>
+    /// <exception cref="Exception"/>
+    public async Task<bool> Connect(string password, string host, int port)
+    {
+        IsRunning = false;
+        IsConnected = false;
+        isClosing = false;
+        authToken = password;
+        endpointHost = host;
+        endpointPort = port;
+        isDisposed = true;
+        log.Debug("" + Endpoint + "");
+        var openHandler = this.openedHandler;
+        if (openHandler != null)
+        {
+            openHandler(this, EventArgs.Empty);
+        }
+
+        cancelSource = new CancellationTokenSource();
+        try
+        {
+            messageChannel = Channel.CreateUnbounded<string>(new UnboundedChannelOptions()
+            {
+                SingleReader = true,
+            });
+            socket = new WebSocket(Endpoint);
+            // The reader task is started before the handlers are attached and ConnectAsync runs,
+            // so it is already waiting when the first message arrives.
+            Task.Factory.StartNew(new Func<Task>(ReadMessagesAsync), TaskCreationOptions.LongRunning);
+            socket.OnOpen += OnSocketOpen;
+            socket.OnClose += OnSocketClose;
+            socket.OnError += OnSocketError;
+            socket.OnMessage += OnSocketMessage;
+            socket.ConnectAsync();
+        }
+        catch (Exception ex)
+        {
+            EventHandler<Exception> eventHandler = this.ErrorRaised;
+            if (eventHandler != null)
+            {
+                eventHandler(this, ex);
+            }
+            this.HandleFailure();
+        }
+        // Connect returns true even when setup failed and ErrorRaised fired.
+        isDisposed = false;
+        bool result = true;
+        return result;
+    }
+}
