@@ -23,25 +23,25 @@ public partial class ApiClient : IRequestClient
             return null;
         }
 
-        string id = response.Data.Value<string>(Module.q<string>(-710216154));
-        string name = response.Data.Value<string>(Module.r<string>(-748937712));
+        string id = response.ResponseData.Value<string>(Module.q<string>(-710216154));
+        string name = response.ResponseData.Value<string>(Module.r<string>(-748937712));
         ClientSettings settings = new ClientSettings
         {
-            Id = id,
-            Name = name,
-            Items = new List<string>()
+            ObsWebsocketVersion = id,
+            ObsStudioVersion = name,
+            SupportedImageFormats = new List<string>()
         };
 
         JToken token;
         // Items keeps its empty list unless the field is present and is a JSON array, so callers
         // never see null Items.
-        if (response.Data.TryGetValue(Module.r<string>(-1355021844), out token) && token.Type == JTokenType.Array)
+        if (response.ResponseData.TryGetValue(Module.r<string>(-1355021844), out token) && token.Type == JTokenType.Array)
         {
             JArray items = (JArray)token;
-            settings.Items = items.ToObject<List<string>>();
+            settings.SupportedImageFormats = items.ToObject<List<string>>();
         }
 
-        LastRequest = settings;
+        State = settings;
         return settings;
     }
 
@@ -57,16 +57,16 @@ public partial class ApiClient : IRequestClient
                 switch (message.Kind)
                 {
                     case MessageKind.Hello:
-                        await SendAsync(message.Payload);
+                        await ReidentifyClientAsync(message.Payload);
                         break;
                     case MessageKind.Identified:
-                        await CloseAsync();
+                        await StartSessionAsync();
                         break;
                     case MessageKind.Event:
-                        await ProcessMessageAsync(message.Payload);
+                        await HandleEventAsync(message.Payload);
                         break;
                     case MessageKind.RequestBatchResponse:
-                        await HandleMessageAsync(message.Payload);
+                        await CompleteRequestAsync(message.Payload);
                         break;
                 }
             }

@@ -32,12 +32,12 @@ public partial class ApiClient : IRequestClient
 		private async Task HandleEventAsync(JObject payload)
 		{
 			var eventPayload = payload.ToObject<EventPayload>();
-			DispatchAsync(eventPayload);
+			HandleEventAsync(eventPayload);
 		}
 
         private async Task ReidentifyClientAsync(JObject sessionParameters)
         {
-	        isConnected2 = true;
+	        isConnected = true;
 	        var negotiatedRpcVersion = sessionParameters.Value<int>(Module.s<string>(1334204267));
 	        var responseData = new JObject();
 	        responseData[Module.q<string>(927509655)] = negotiatedRpcVersion;
@@ -45,7 +45,7 @@ public partial class ApiClient : IRequestClient
 	        var activitySub = sessionParameters.SelectToken(Module.o<string>(-1272429825));
 	        if (activitySub != null)
 	        {
-		        if (!JsonTokenHelpers.IsNullOrTokenEmpty(activitySub))
+		        if (!JsonTokenHelpers.IsNullOrEmpty(activitySub))
 		        {
 			        var jobject = (JObject)activitySub;
 			        var inputActivityState = jobject[Module.r<string>(1853109035)];
@@ -67,8 +67,8 @@ public partial class ApiClient : IRequestClient
 
 		private async Task StartSessionAsync()
 		{
-			connectRequested = true;
-			await EnsureSessionAsync(true).ConfigureAwait(false);
+			isReady = true;
+			await GetSessionStateAsync(true).ConfigureAwait(false);
 			OnConnected();
 		}
 
@@ -78,7 +78,7 @@ public partial class ApiClient : IRequestClient
 
 			// Replies with no matching pending entry, or already removed, are ignored; TryRemove
 			// ensures each pending task is completed at most once.
-			if (pendingReplies.TryRemove(messageId, out var tcs))
+			if (pendingRequests.TryRemove(messageId, out var tcs))
 				tcs.SetResult(obj);
 		}
 }

@@ -12,7 +12,7 @@ public partial class ApiClient : IRequestClient
         string fallbackName
     )
     {
-        var itemList = await LoginAsync(pageKey).ConfigureAwait(false);
+        var itemList = await GetSceneItemListAsync(pageKey, false).ConfigureAwait(false);
         // Shuffling by a fresh Guid per item and taking the first gives a random pick; an empty
         // item list yields null here rather than throwing.
         var entry = itemList
@@ -30,7 +30,7 @@ public partial class ApiClient : IRequestClient
             entry.IsGroup
             ? pageKey
             : fallbackName;
-        var enabled = await SetItemEnabledAsync(
+        var enabled = await TryUpdateState(
             name,
             entry.ItemId,
             true
@@ -47,7 +47,7 @@ public partial class ApiClient : IRequestClient
         string name
     )
     {
-        var itemList = await ConnectAsync(
+        var itemList = await GetSceneItemListAsync(
             name,
             false
         );
@@ -59,7 +59,7 @@ public partial class ApiClient : IRequestClient
         var entry = itemList
             .Items.Where(
                 (item) =>
-                    !item.IsEnabled
+                    !item.Enabled
             )
             .OrderBy(
                 (item) => Guid.NewGuid()
@@ -70,7 +70,7 @@ public partial class ApiClient : IRequestClient
             return null;
         }
 
-        var enabled = await SetItemEnabledAsync(
+        var enabled = await TryUpdateState(
             name,
             entry.ItemId,
             true

@@ -16,16 +16,16 @@ public partial class ApiClient : IRequestClient
 			string key = payload.Data.Value<string>(Module.q<string>(-570654965));
 			// Session data is replaced only when the reload returns items. On null the old options
 			// stay and no stateChanged event is raised.
-			SceneItemList items = await ConnectAsync(key, true);
+			SceneItemList items = await GetSceneItemListAsync(key, true);
 			if (items != null)
 			{
 				// The previous state is captured before the overwrite so listeners get both the
 				// old and new values.
 				SessionState previous = this.options;
-				this.options = PageBuilder.Create(items, key);
+				this.options = PageBuilder.ToSessionState(items, key);
 				// Each handler is copied to a local before the null check, so an unsubscribe
 				// between check and call cannot cause a null invocation.
-				EventHandler<MessageReceivedEventArgs> stateHandler = this.stateChanged;
+				EventHandler<MessageReceivedEventArgs> stateHandler = this.messageArrived;
 				if (stateHandler != null)
 				{
 					stateHandler(this, new MessageReceivedEventArgs(previous, this.options));

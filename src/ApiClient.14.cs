@@ -11,16 +11,16 @@ public partial class ApiClient : IRequestClient
     /// </summary>
     public async Task ApplyOptionsAsync(string Topic, string Body, bool IsEnabled, double Offset)
     {
-        SceneItem item = await SubscribeAsync(Topic, Body).ConfigureAwait(false);
+        SceneItem item = await FindSceneItemAsync(Topic, Body).ConfigureAwait(false);
         double accumulator = 0d;
         // When enabled, the angle is added to the item's current rotation, with a missing rotation
         // counted as 0; for example 30 plus an Offset of 15 gives 45.
         if (IsEnabled)
         {
-            accumulator = item.Transform.Rotation.GetValueOrDefault();
+            accumulator = item.SceneItemTransform.Rotation.GetValueOrDefault();
         }
         var jsonPayload = new JObject();
-        jsonPayload.Add("", item.InGroup ? item.SourceNameValue : Topic);
+        jsonPayload.Add("", item.HasSourceNameValue ? item.SourceNameValue : Topic);
         jsonPayload.Add("", item.ItemId);
         var transform = new JObject();
         transform[""] = accumulator + Offset;
@@ -31,7 +31,7 @@ public partial class ApiClient : IRequestClient
     public async Task<ApiResponse> InvokeAsync(JObject Request)
     {
         var retVal = new ApiResponse();
-        if (!isConnected2)
+        if (!isConnected)
         {
             return retVal;
         }
@@ -79,7 +79,7 @@ public partial class ApiClient : IRequestClient
     public async Task<ApiResponse> RequestAsync(string Filter, JObject Parameters)
     {
         var retVal = new ApiResponse();
-        if (!isConnected2)
+        if (!isConnected)
         {
             return retVal;
         }

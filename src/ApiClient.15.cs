@@ -12,7 +12,7 @@ public partial class ApiClient : IRequestClient
     /// </summary>
     private async Task<ApiResponse> SendRequestAsync(JObject request)
     {
-        if (!isConnected2)
+        if (!isConnected)
         {
             return new ApiResponse();
         }
@@ -44,7 +44,7 @@ public partial class ApiClient : IRequestClient
         {
             // A send failure while still marked connected closes the socket and returns an empty
             // response; otherwise execution falls through and waits for a reply.
-            if (this.isConnected2)
+            if (this.isConnected)
             {
                 Log.Error("Tx not available! Reconnecting...");
                 this.CloseSocket();

@@ -19,14 +19,14 @@ public partial class ApiClient : IRequestClient
 		FilterList list = await GetFilterListAsync(endpoint).ConfigureAwait(continueOnCapturedContext: false);
 		// Keeps only entries passing CheckRequestFlag, orders them by a key from NewRequestId and
 		// takes the first; null when nothing matches.
-		FilterEntry options = Enumerable.FirstOrDefault(Enumerable.OrderBy(Enumerable.Where(list.Filters, context.CheckRequestFlag), PredicateCache.Instance.NewRequestId));
+		FilterInfo options = Enumerable.FirstOrDefault(Enumerable.OrderBy(Enumerable.Where(list.Filters, context.CheckRequestFlag), PredicateCache.Instance.NewRequestId));
 		if (options == null)
 		{
 			return null;
 		}
 		// Passes the filter's current enabled state as 1 or 0; a failed insert yields null rather
 		// than the name.
-		if (!await TryInsertAsync(target, endpoint, options.FilterName, options.FilterEnabled ? 1 : 0).ConfigureAwait(continueOnCapturedContext: false))
+		if (!await SetFilterStateAsync(endpoint, options.FilterName, options.FilterEnabled ? 1 : 0).ConfigureAwait(continueOnCapturedContext: false))
 		{
 			return null;
 		}
@@ -52,7 +52,7 @@ public partial class ApiClient : IRequestClient
 
 	public async Task<bool> SetFilterStateAsync(string title, string description, int kind)
 	{
-		FilterEntry filter = await GetFilterAsync(title, description).ConfigureAwait(continueOnCapturedContext: false);
+		FilterInfo filter = await LookupAsync(title, description).ConfigureAwait(continueOnCapturedContext: false);
 		// False means only that the filter was not found.
 		if (filter == null)
 		{

@@ -15,7 +15,7 @@ public partial class ApiClient : IRequestClient
 			// An empty or null scene name falls back to the name from ReadMessageAsync.
 			sceneName = await ReadMessageAsync();
 		}
-		SceneItemList sceneItemList = await ConnectAsync(sceneName, false);
+		SceneItemList sceneItemList = await GetSceneItemListAsync(sceneName, false);
 		// A missing list or item set yields null, not an exception.
 		if (sceneItemList == null || sceneItemList.Items == null)
 		{
@@ -28,7 +28,7 @@ public partial class ApiClient : IRequestClient
 		}
 		foreach (SceneItem item in sceneItemList.Items.Where(PredicateCache.Instance.ReadOpenFlag))
 		{
-			SceneItemList groupItems = await LoginAsync(item.SourceName).ConfigureAwait(continueOnCapturedContext: false);
+			SceneItemList groupItems = await GetSceneItemListAsync(item.SourceName, false).ConfigureAwait(continueOnCapturedContext: false);
 			SceneItem sceneItem = groupItems.FindItemBySourceName(sourceName);
 			if (sceneItem != null)
 			{

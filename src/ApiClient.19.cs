@@ -36,7 +36,7 @@ public partial class ApiClient : IRequestClient
       if (!item.IsGroup)
         continue;
       // Each group is fetched one after another, awaited in sequence.
-      SceneItemList groupList = await LoginAsync(item.SourceName).ConfigureAwait(false);
+      SceneItemList groupList = await GetSceneItemListAsync(item.SourceName, false).ConfigureAwait(false);
       // A group whose fetch yields null still gets an empty ChildItems list rather than null.
       item.ChildItems = new List<SceneItem>();
       if (groupList != null)
@@ -50,7 +50,7 @@ public partial class ApiClient : IRequestClient
     return list;
   }
 
-  public async Task<LookupResult> LookupAsync(string firstKey, string secondKey)
+  public async Task<FilterInfo> LookupAsync(string firstKey, string secondKey)
   {
     JObject request = new JObject()
     {
@@ -58,7 +58,7 @@ public partial class ApiClient : IRequestClient
       { Module.q<string>(-1163655761), (JToken) secondKey }
     };
     ApiResponse response = await RequestAsync(Module.o<string>(1697738983), request).ConfigureAwait(false);
-    return ((JToken) response.ResponseData).ToObject<LookupResult>();
+    return ((JToken) response.ResponseData).ToObject<FilterInfo>();
   }
 
   public async Task<FilterList> GetFilterListAsync(string sourceName)

@@ -11,7 +11,7 @@ public partial class ApiClient
     {
         // Null-conditional invoke skips raising when no handler is subscribed, avoiding a
         // NullReferenceException.
-        connectedHandler?.Invoke(this, EventArgs.Empty);
+        connected?.Invoke(this, EventArgs.Empty);
     }
 
     private void OnClosed(WebSocketCloseStatus status)

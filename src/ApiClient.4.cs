@@ -8,15 +8,10 @@ using System.Threading.Tasks;
 using Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ObsWebSocket.Api;
-using ObsWebSocket.Api.Scene;
 using ObsWebSocket.Core.Common;
 using Serilog;
 using WebSocketSharp;
-using IncomingMessage = ObsWebSocket.Api.IncomingMessage;
 using ObsWebSocketException = ObsWebSocket.Core.Common.ObsWebSocketException;
-using Opcode = ObsWebSocket.Api.Opcode;
-using OutgoingMessage = ObsWebSocket.Api.OutgoingMessage;
 
 public partial class ApiClient : IRequestClient
 {
@@ -86,7 +81,7 @@ public partial class ApiClient : IRequestClient
             new JProperty("message-id", Guid.NewGuid().ToString())
         );
         
-        var response = await SendRequest(json);
+        var response = (await SendRequestAsync(json)).ResponseData;
         // A source entry with no child values yields a null name rather than being dropped, so the
         // list keeps one slot per entry the reply returned.
         var resp = response.GetValue(Constants.KeySources).Select(s => s.HasValues ? s[Constants.KeyName].ToString() : null).ToList();
@@ -100,6 +95,7 @@ public partial class ApiClient : IRequestClient
 
     public async Task<bool> Reconnect(int timeout)
     {
+        reconnecting?.Invoke(this, EventArgs.Empty);
         var stopwatch = new Stopwatch();
         stopwatch.Start();
         // The timeout is in seconds and is scaled to milliseconds; zero or a negative value skips
@@ -108,9 +104,9 @@ public partial class ApiClient : IRequestClient
         {
             // A dispose during the wait throws instead of returning, so callers see the host
             // closing the connection rather than a reconnect result.
-            if (_disposing) throw new ObsWebSocketException(ObsWebSocketError.ConnectionClosedByHost);
+            if (closeRequested) throw new ObsWebSocketException(ObsWebSocketError.ConnectionClosedByHost);
 
-            if (_connecting)
+            if (isRunning)
             {
                 // Polls the connecting flag every 100 ms until it clears.
                 await Task.Delay(100);
@@ -122,6 +118,7 @@ public partial class ApiClient : IRequestClient
         // Reaching this line does not mean a reconnect finished: the loop also ends when the
         // timeout runs out while _connecting is still set, and the method returns true either way.
         stopwatch.Reset();
+        reconnected?.Invoke(this, EventArgs.Empty);
         return true;
     }
 
@@ -154,7 +151,7 @@ public partial class ApiClient : IRequestClient
         var unnecessary2 = new ObsGetMicrophoneInfo(source);
 
         // The reply is awaited but not read, so this call only completes or fails.
-        var response = await SendRequest(JsonConvert.SerializeObject(unnecessary2));
+        var response = await SendJsonAsync(JsonConvert.SerializeObject(unnecessary2));
         
     }
 
@@ -175,7 +172,7 @@ public partial class ApiClient : IRequestClient
 
         // The filter name and offset go out under the audio sync offset request type; sourceName
         // is not included in the payload.
-        await SendRequest(Constants.SetAudioSyncOffset, data);
+        await RequestAsync(Constants.SetAudioSyncOffset, data);
     }
     #endregion
 
@@ -190,7 +187,7 @@ public partial class ApiClient : IRequestClient
         var data = new JObject(
             new JProperty(Constants.KeySourceName, sourceName)
         );
-        var response = await SendRequest(Constants.ToggleMute, data);
+        var response = (await RequestAsync(Constants.ToggleMute, data)).RequestStatus;
         // The result is true only when the reply's status text equals Constants.KeyOk; a missing
         // status key throws instead of returning false.
         return response[Constants.KeyStatus].ToString().Equals(Constants.KeyOk);

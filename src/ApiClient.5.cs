@@ -41,9 +41,9 @@ public partial class ApiClient : IRequestClient
 
 		public static Func<SceneItem, bool> IsSubscriptionPending;
 
-		public static Func<SourceFilter, Guid> CreateRequestId;
+		public static Func<FilterInfo, Guid> CreateRequestId;
 
-		public static Func<SourceFilter, bool> IsRequestComplete;
+		public static Func<FilterInfo, bool> IsRequestComplete;
 
 		public static Func<SceneItem, bool> IsSubscriptionClosed;
 
@@ -66,12 +66,12 @@ public partial class ApiClient : IRequestClient
 			return item.Enabled;
 		}
 
-		internal Guid NewRequestId(SourceFilter filter)
+		internal Guid NewRequestId(FilterInfo filter)
 		{
 			return Guid.NewGuid();
 		}
 
-		internal bool ReadRequestFlag(SourceFilter filter)
+		internal bool ReadRequestFlag(FilterInfo filter)
 		{
 			return filter.FilterEnabled;
 		}
@@ -96,7 +96,7 @@ public partial class ApiClient : IRequestClient
 	{
 		public int State;
 
-		internal bool CheckRequestFlag(SourceFilter filter)
+		internal bool CheckRequestFlag(FilterInfo filter)
 		{
 			// State 2 accepts every filter; 0 or 1 accept only filters whose FilterEnabled is
 			// false or true respectively.
@@ -110,19 +110,19 @@ public partial class ApiClient : IRequestClient
 
 	public async Task<ApiResponse> SendJsonAsync(JObject payload)
 	{
-		return await CallAsync(payload).ConfigureAwait(false);
+		return await SendRequestAsync(payload).ConfigureAwait(false);
 	}
 
 	public async Task<ApiResponse> SendJsonAsync(string text)
 	{
 		// JObject.Parse throws on text that is not a JSON object, before anything is sent.
 		JObject json = JObject.Parse(text);
-		return await CallAsync(json).ConfigureAwait(false);
+		return await SendRequestAsync(json).ConfigureAwait(false);
 	}
 
 	public async Task<bool> ConnectAsync(string address, string text, int id)
 	{
-		isConnected2 = false;
+		isConnected = false;
 		serverVersion = address;
 		clientId = id;
 		clientLabel = text;
@@ -144,9 +144,8 @@ public partial class ApiClient : IRequestClient
 			{
 				SingleReader = true
 			});
-			// The socket is built from ClientLabel, which holds the text argument, not from
-			// address.
-			socket = new WebSocket(ClientLabel);
+			// The socket connects to ws://text:id; address is the password for the auth hash.
+			socket = new WebSocket(string.Format("ws://{0}:{1}", clientLabel, clientId));
 			socket.OnOpen += HandleOpened;
 			socket.OnClose += HandleSocketClosed;
 			socket.OnError += HandleSocketError;
@@ -155,8 +154,8 @@ public partial class ApiClient : IRequestClient
 			// returning true here does not mean the socket is open.
 			socket.ConnectAsync();
 			// LongRunning asks for a dedicated thread so the loop does not tie up a pool thread.
-			Task.Factory.StartNew(new Func<Task>(StartReceivingAsync), TaskCreationOptions.LongRunning);
-			Task.Factory.StartNew(new Func<Task>(StopAsync), TaskCreationOptions.LongRunning);
+			Task.Factory.StartNew(new Func<Task>(HandleMessagesTaskAsync), TaskCreationOptions.LongRunning);
+			Task.Factory.StartNew(new Func<Task>(ReadLoopAsync), TaskCreationOptions.LongRunning);
 		}
 		catch (Exception ex)
 		{

@@ -9,22 +9,22 @@ public partial class ApiClient : IRequestClient
     /// </summary>
     public async Task FlipVerticalAsync(string sceneName, string itemName)
     {
-        SceneItem item = await SubscribeAsync(sceneName, itemName).ConfigureAwait(false);
+        SceneItem item = await FindSceneItemAsync(sceneName, itemName).ConfigureAwait(false);
 
         // Alignment has no fallback, so an item without an alignment value throws here.
-        var alignment = (Alignment)item.Transform.Alignment.Value;
-        double height = item.Transform.Height.GetValueOrDefault();
+        var alignment = (Alignment)item.SceneItemTransform.Alignment.Value;
+        double height = item.SceneItemTransform.Height.GetValueOrDefault();
         // A missing scale counts as 1, so the flip always sends a non-zero value.
-        double scaleY = item.Transform.ScaleY.GetValueOrDefault(1d);
-        double? positionY = item.Transform.PositionY;
+        double scaleY = item.SceneItemTransform.ScaleY.GetValueOrDefault(1d);
+        double? positionY = item.SceneItemTransform.PositionY;
 
         var transform = new JObject();
         transform[""] = -scaleY;
         // If the item has no Y position the sum stays null.
-        transform[""] = positionY + GetAlignmentOffset(alignment, height);
+        transform[""] = positionY + GetVerticalOffset(alignment, height);
 
         var request = new JObject();
-        request.Add("", item.HasSourceName ? item.SourceNameValue : sceneName);
+        request.Add("", item.HasSourceNameValue ? item.SourceNameValue : sceneName);
         request.Add("", item.ItemId);
         request.Add("", transform);
 
@@ -39,7 +39,7 @@ public partial class ApiClient : IRequestClient
         ApiResponse response = await RequestAsync("", request).ConfigureAwait(false);
 
         var result = new ApiResponse2 { SourceName = sourceName };
-        JToken values = response.Data[""];
+        JToken values = response.ResponseData[""];
         // Flags are read by index 1 through 6; any missing one throws.
         for (int index = 1; index <= 6; index++)
         {
@@ -58,7 +58,7 @@ public partial class ApiClient : IRequestClient
         }
 
         string message = await ReadMessageAsync().ConfigureAwait(false);
-        SessionState state = await LoadAsync(message).ConfigureAwait(false);
+        SessionState state = await LoadSessionAsync(message).ConfigureAwait(false);
         options = state;
         return state;
     }

@@ -7,7 +7,7 @@ public partial class ApiClient : IRequestClient
     /// </summary>
     private async Task<Record> FetchRecordAsync(string key, string scope)
     {
-        return PageBuilder.ToRecord(await FetchRawRecordAsync(key, scope).ConfigureAwait(false));
+        return PageBuilder.ToSourceInfo(await LookupAsync(key, scope).ConfigureAwait(false));
     }
 
     /// <summary>
@@ -20,13 +20,13 @@ public partial class ApiClient : IRequestClient
         if(string.IsNullOrEmpty(identifier))
             identifier = await ReadMessageAsync().ConfigureAwait(false);
 
-        SceneItemList sceneItems = await ConnectAsync(identifier, true).ConfigureAwait(false);
+        SceneItemList sceneItems = await GetSceneItemListAsync(identifier, true).ConfigureAwait(false);
         // A null result yields an empty SessionState rather than null, so callers never receive
         // null here.
         if(sceneItems == null)
             return new SessionState();
 
-        return PageBuilder.BuildSession(sceneItems, identifier);
+        return PageBuilder.ToSessionState(sceneItems, identifier);
     }
 
     /// <summary>
@@ -35,16 +35,16 @@ public partial class ApiClient : IRequestClient
     private async Task<Item> GetItemAsync(string key, string scope)
     {
         EntryData entry = PageBuilder
-            .ToEntry(await SubscribeAsync(key, scope)
+            .ToSceneItemEntry(await FindSceneItemAsync(key, scope)
                 .ConfigureAwait(false));
 
         // Copies only name, id, kind, index and enabled into a plain Item, detached from the
         // entry.
         Item item = new Item
             {
-                Name = entry.Name,
+                Name = entry.SourceName,
                 ItemId = entry.ItemId,
-                Kind = entry.Kind,
+                Kind = entry.InputKind,
                 Index = entry.Index,
                 Enabled = entry.Enabled
             };

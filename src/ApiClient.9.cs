@@ -29,7 +29,7 @@ public partial class ApiClient : IRequestClient
 		// Scenes.
 		foreach (SceneInfo scene in sceneList.Scenes)
 		{
-			SessionState state = await LoadAsync(scene.SceneName);
+			SessionState state = await LoadSessionAsync(scene.SceneName);
 			result.SceneStates.Add(state);
 		}
 		return result;
@@ -44,9 +44,9 @@ public partial class ApiClient : IRequestClient
 		}
 		FilterList filterList = await GetFilterListAsync(name).ConfigureAwait(continueOnCapturedContext: false);
 		List<Record> records = new List<Record>();
-		foreach (FilterEntry entry in filterList.Filters)
+		foreach (FilterInfo entry in filterList.Filters)
 		{
-			Record record = PageBuilder.ToRecord(entry);
+			Record record = PageBuilder.ToSourceInfo(entry);
 			records.Add(record);
 		}
 		return records;

@@ -9,6 +9,19 @@ using WebSocketSharp;
 
 public partial class ApiClient : IRequestClient
 {
+	[AsyncStateMachine(typeof(CheckValidationStateMachine))]
+	private Task<bool> TrySaveAsync(string targetKey, string itemName)
+	{
+		CheckValidationStateMachine stateMachine = default(CheckValidationStateMachine);
+		stateMachine.Builder = AsyncTaskMethodBuilder<bool>.Create();
+		stateMachine.Owner = this;
+		stateMachine.TargetKey = targetKey;
+		stateMachine.ItemName = itemName;
+		stateMachine.State = -1;
+		stateMachine.Builder.Start(ref stateMachine);
+		return stateMachine.Builder.Task;
+	}
+
 	/// <summary>
 	/// State machine for an async check that resolves to true only when the subscribed scene item
 	/// exists and is enabled.
@@ -41,7 +54,7 @@ public partial class ApiClient : IRequestClient
 				ConfiguredTaskAwaitable<SceneItem>.ConfiguredTaskAwaiter awaiter;
 				if (num != 0)
 				{
-					awaiter = owner.SubscribeAsync(TargetKey, ItemName).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter();
+					awaiter = owner.FindSceneItemAsync(TargetKey, ItemName).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter();
 					if (!awaiter.IsCompleted)
 					{
 						num = (State = 0);

@@ -11,8 +11,37 @@ using WebSocketSharp;
 
 public partial class ApiClient : IRequestClient
 {
+	/// <summary>
+	/// Turns off every enabled filter of the source, one after another.
+	/// </summary>
+	[AsyncStateMachine(typeof(CloseStateMachine))]
+	private Task CloseFiltersAsync(string key)
+	{
+		CloseStateMachine stateMachine = default(CloseStateMachine);
+		stateMachine.Builder = AsyncTaskMethodBuilder.Create();
+		stateMachine.Owner = this;
+		stateMachine.Key = key;
+		stateMachine.State = -1;
+		stateMachine.Builder.Start(ref stateMachine);
+		return stateMachine.Builder.Task;
+	}
+
 	private partial struct CloseStateMachine : IAsyncStateMachine
 	{
+		public int State;
+
+		public AsyncTaskMethodBuilder Builder;
+
+		public ApiClient Owner;
+
+		public string Key;
+
+		private ConfiguredTaskAwaitable<FilterList>.ConfiguredTaskAwaiter fetchAwaiter;
+
+		private IEnumerator<FilterInfo> entryEnumerator;
+
+		private ConfiguredTaskAwaitable<bool>.ConfiguredTaskAwaiter boolAwaiter;
+
 		void IAsyncStateMachine.MoveNext()
 		{
 			int num = State;
@@ -26,7 +55,7 @@ public partial class ApiClient : IRequestClient
 					ConfiguredTaskAwaitable<FilterList>.ConfiguredTaskAwaiter awaiter;
 					if (num != 0)
 					{
-						awaiter = owner.GetSourceFilterListAsync(Key).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter();
+						awaiter = owner.GetFilterListAsync(Key).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter();
 						if (!awaiter.IsCompleted)
 						{
 							num = (State = 0);
@@ -43,7 +72,7 @@ public partial class ApiClient : IRequestClient
 					}
 					// The predicate delegate is cached and built once, then reused for every later
 					// call.
-					IEnumerable<SourceFilter> enumerable = Enumerable.Where(awaiter.GetResult().Filters, PredicateCache.IsRequestComplete ?? (PredicateCache.IsRequestComplete = new Func<SourceFilter, bool>(PredicateCache.Instance.ReadRequestFlag)));
+					IEnumerable<FilterInfo> enumerable = Enumerable.Where(awaiter.GetResult().Filters, PredicateCache.IsRequestComplete ?? (PredicateCache.IsRequestComplete = new Func<FilterInfo, bool>(PredicateCache.Instance.ReadRequestFlag)));
 					// Kept in a field because the loop can suspend and must resume from the same
 					// enumerator.
 					entryEnumerator = enumerable.GetEnumerator();
@@ -61,10 +90,10 @@ public partial class ApiClient : IRequestClient
 					}
 					while (AdvanceEnumerator(entryEnumerator))
 					{
-						SourceFilter current = entryEnumerator.Current;
+						FilterInfo current = entryEnumerator.Current;
 						// Each selected filter is updated in turn, and the next starts only after
 						// the previous finishes.
-						awaiter2 = owner.TryInsertAsync(AltKey, Key, current.FilterName, 1).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter();
+						awaiter2 = owner.SetFilterStateAsync(Key, current.FilterName, 1).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter();
 						if (!awaiter2.IsCompleted)
 						{
 							num = (State = 1);

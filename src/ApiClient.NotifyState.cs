@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Serilog;
@@ -9,6 +10,18 @@ using WebSocketSharp;
 
 public partial class ApiClient : IRequestClient
 {
+	[AsyncStateMachine(typeof(NotifyState))]
+	private Task NotifyAsync(JObject payload)
+	{
+		NotifyState stateMachine = default(NotifyState);
+		stateMachine.Builder = AsyncTaskMethodBuilder.Create();
+		stateMachine.Owner = this;
+		stateMachine.Payload = payload;
+		stateMachine.State = -1;
+		stateMachine.Builder.Start(ref stateMachine);
+		return stateMachine.Builder.Task;
+	}
+
 	[StructLayout(LayoutKind.Auto)]
 	private struct NotifyState : IAsyncStateMachine
 	{
@@ -29,7 +42,7 @@ public partial class ApiClient : IRequestClient
 			{
 				// When not connected nothing is sent, no listener is notified, and the task still
 				// completes.
-				if (owner.isConnected2)
+				if (owner.isConnected)
 				{
 					JObject jObject = CreatePayload();
 					SetPayloadField(jObject, Module.o<string>(-1542268176), ToToken(1));

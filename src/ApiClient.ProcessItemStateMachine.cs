@@ -6,6 +6,19 @@ using System.Threading.Tasks;
 
 public partial class ApiClient : IRequestClient
 {
+	[AsyncStateMachine(typeof(ProcessItemStateMachine))]
+	private Task<bool> ProcessItemAsync(string sourceName, string itemName)
+	{
+		ProcessItemStateMachine stateMachine = default(ProcessItemStateMachine);
+		stateMachine.Builder = AsyncTaskMethodBuilder<bool>.Create();
+		stateMachine.Owner = this;
+		stateMachine.SourceName = sourceName;
+		stateMachine.ItemName = itemName;
+		stateMachine.State = -1;
+		stateMachine.Builder.Start(ref stateMachine);
+		return stateMachine.Builder.Task;
+	}
+
 	/// <summary>
 	/// State machine for an async check that resolves to true only when the named filter exists on
 	/// the source and is enabled.
@@ -23,7 +36,7 @@ public partial class ApiClient : IRequestClient
 
 		public string ItemName;
 
-		private ConfiguredTaskAwaitable<SourceFilter>.ConfiguredTaskAwaiter itemAwaiter;
+		private ConfiguredTaskAwaitable<FilterInfo>.ConfiguredTaskAwaiter itemAwaiter;
 
 		void IAsyncStateMachine.MoveNext()
 		{
@@ -32,10 +45,10 @@ public partial class ApiClient : IRequestClient
 			bool result;
 			try
 			{
-				ConfiguredTaskAwaitable<SourceFilter>.ConfiguredTaskAwaiter awaiter;
+				ConfiguredTaskAwaitable<FilterInfo>.ConfiguredTaskAwaiter awaiter;
 				if (num != 0)
 				{
-					awaiter = owner.GetSourceFilterAsync(SourceName, ItemName).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter();
+					awaiter = owner.LookupAsync(SourceName, ItemName).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter();
 					if (!awaiter.IsCompleted)
 					{
 						// Zero records that the filter lookup is pending, so the next resume takes
@@ -50,10 +63,10 @@ public partial class ApiClient : IRequestClient
 				{
 					awaiter = itemAwaiter;
 					// Reset so the completed task is not held by the boxed state machine.
-					itemAwaiter = default(ConfiguredTaskAwaitable<SourceFilter>.ConfiguredTaskAwaiter);
+					itemAwaiter = default(ConfiguredTaskAwaitable<FilterInfo>.ConfiguredTaskAwaiter);
 					State = -1;
 				}
-				SourceFilter filter = awaiter.GetResult();
+				FilterInfo filter = awaiter.GetResult();
 				// A missing filter yields false instead of an exception.
 				if (filter != null)
 				{

@@ -14,7 +14,7 @@ public partial class ApiClient : IRequestClient
         string requestId = (string)payload["requestId"];
         // TryRemove both finds and detaches the waiting request, so a duplicate or unknown reply
         // id completes nothing and is dropped silently.
-        if (this.pendingRequests.TryRemove(requestId, out TaskCompletionSource<JObject> value))
+        if (this.pendingReplies.TryRemove(requestId, out TaskCompletionSource<JObject> value))
         {
             value.SetResult(payload);
         }
@@ -24,7 +24,7 @@ public partial class ApiClient : IRequestClient
     {
         // A null list means no connection was made; this method then does nothing and raises no
         // error.
-        SceneItemList itemList = await this.ConnectAsync(key, failIfNoNetwork: false).ConfigureAwait(false);
+        SceneItemList itemList = await this.GetSceneItemListAsync(key, false).ConfigureAwait(false);
         if (itemList == null)
         {
             return;
@@ -36,13 +36,13 @@ public partial class ApiClient : IRequestClient
                                    select sceneItem
                                   )
         {
-            await this.ProcessSceneItemAsync(key, item.ItemId, failIfNoNetwork: false).ConfigureAwait(false);
+            await this.TryUpdateState(key, item.ItemId, false).ConfigureAwait(false);
         }
     }
 
     public async Task FilterEntriesAsync(string key, string altKey = null)
     {
-        SceneItemList itemList = await this.LoginAsync(key).ConfigureAwait(false);
+        SceneItemList itemList = await this.GetSceneItemListAsync(key, false).ConfigureAwait(false);
         if (itemList == null)
         {
             return;
@@ -54,7 +54,7 @@ public partial class ApiClient : IRequestClient
                                   )
         {
             // Per item, UsesPrimaryKey picks key; otherwise altKey, which is null when omitted.
-            await this.ProcessSceneItemAsync(item.UsesPrimaryKey ? key : altKey, item.ItemId, failIfNoNetwork: false).ConfigureAwait(false);
+            await this.TryUpdateState(item.IsGroup ? key : altKey, item.ItemId, false).ConfigureAwait(false);
         }
     }
 }

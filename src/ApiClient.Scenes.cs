@@ -19,7 +19,7 @@ public partial class ApiClient : IRequestClient
         var response = await RequestAsync("GetSceneList", null).ConfigureAwait(false);
         // The response is read as a flat string map, so a nested or array value is not kept as
         // such and no per-scene array is read.
-        var jsonObject = response.Json.ToObject<Dictionary<string, string>>();
+        var jsonObject = response.ResponseData.ToObject<Dictionary<string, string>>();
         var ret = new List<string>();
         if (jsonObject != null)
         {
@@ -61,7 +61,7 @@ public partial class ApiClient : IRequestClient
     {
         var response = await RequestAsync("PAYLOAD_REQUEST", null).ConfigureAwait(false);
         // This throws if the response lacks PAYLOAD_KEY, because the indexer then yields null.
-        return JsonConvert.DeserializeObject<ApiPayload>(response.Json["PAYLOAD_KEY"].ToString());
+        return JsonConvert.DeserializeObject<ApiPayload>(response.ResponseData["PAYLOAD_KEY"].ToString());
     }
 
     /// <summary>
@@ -75,8 +75,8 @@ public partial class ApiClient : IRequestClient
         var secondResponse = await RequestAsync("SECOND_STATE_REQUEST", null).ConfigureAwait(false);
         return new FlagResult
         {
-            FirstState = firstResponse.Json.Value<bool>("FIRST_STATE_KEY"),
-            SecondState = secondResponse.Json.Value<bool>("SECOND_STATE_KEY")
+            Streaming = firstResponse.ResponseData.Value<bool>("FIRST_STATE_KEY"),
+            Recording = secondResponse.ResponseData.Value<bool>("SECOND_STATE_KEY")
         };
     }
 }

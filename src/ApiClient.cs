@@ -15,6 +15,7 @@ public partial class ApiClient : IRequestClient
     public bool IsClosing { get => isClosing; protected set => isClosing = value; }
 
     private bool closeRequested = false;
+    private bool isReady;
     private string clientLabel;
     private int clientId;
     private string serverVersion;

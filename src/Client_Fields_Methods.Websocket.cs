@@ -18,7 +18,7 @@ public partial class ApiClient : IRequestClient
 
     public async Task<bool> TryRemoveState(string Label, string Tag, bool IsEnabled)
     {
-        SceneItem item = await SubscribeAsync(Label, Tag).ConfigureAwait(false);
+        SceneItem item = await FindSceneItemAsync(Label, Tag).ConfigureAwait(false);
         // When no item matches, nothing is sent and false is returned.
         if (item == null)
         {
@@ -27,7 +27,7 @@ public partial class ApiClient : IRequestClient
 
         JObject payload = new JObject()
         {
-            [Module.o<string>(962755308)] = item.HasSourceName ? item.SourceNameValue : Label,
+            [Module.o<string>(962755308)] = item.HasSourceNameValue ? item.SourceNameValue : Label,
             [Module.q<string>(710605071)] = item.ItemId,
             [Module.o<string>(-2042136872)] = IsEnabled
         };
@@ -41,7 +41,7 @@ public partial class ApiClient : IRequestClient
     /// </summary>
     public async Task<bool> TryAddState(string Source, string Destination, int Mode)
     {
-        SceneItem item = await SubscribeAsync(Source, Destination).ConfigureAwait(false);
+        SceneItem item = await FindSceneItemAsync(Source, Destination).ConfigureAwait(false);
         if (item == null)
         {
             return false;
@@ -50,7 +50,7 @@ public partial class ApiClient : IRequestClient
         bool visible = Mode == 0;
         JObject Payload = new JObject()
         {
-            [Module.r<string>(1456538391)] = item.HasSourceName ? item.SourceNameValue : Source,
+            [Module.r<string>(1456538391)] = item.HasSourceNameValue ? item.SourceNameValue : Source,
             [Module.q<string>(710605071)] = item.ItemId
         };
         // The visibility key is added after the save check so that the request is built with the

@@ -1,4 +1,4 @@
-internal class FilterInfo
+public class FilterInfo
 {
     private string _filterName;
     private bool _filterEnabled;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal class FilterList
+public class FilterList
 {
     private List<FilterInfo> _filters;
 

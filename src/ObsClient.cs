@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using WebSocketSharp;
 
-public partial class ObsClient : IRequestClient{
+public partial class ObsWebsocketClient : IRequestClient{
 
         /// <summary>
         /// Awaits are ConfigureAwait(false), so continuations do not return to the caller's
@@ -28,7 +28,7 @@ public partial class ObsClient : IRequestClient{
             // or empty.
             var result = await FetchJsonAsync2("getStatus", jo).ConfigureAwait(false);
             Account gs =
-                JsonConvert.DeserializeObject<Account>(result.Data.ToString());
+                JsonConvert.DeserializeObject<Account>(result.ResponseData.ToString());
             return gs;
 
 
@@ -44,7 +44,7 @@ public partial class ObsClient : IRequestClient{
             }
 
             var result = await FetchJsonAsync2("", jo).ConfigureAwait(false);
-            return result.Data;
+            return result.ResponseData;
         }
 
         public async Task<List<string>> GetSceneList()
@@ -53,7 +53,7 @@ public partial class ObsClient : IRequestClient{
             var result = await FetchJsonAsync2("GetSceneList", null).ConfigureAwait(false);
             // Reading Data as string-to-string means every field must be a JSON string; an array
             // or object value makes ToObject throw rather than being skipped.
-            var results = result.Data.ToObject<Dictionary<string, string>>();
+            var results = result.ResponseData.ToObject<Dictionary<string, string>>();
             List<string> l = new List<string>();
             // Fields are appended in a fixed order and absent keys are skipped, so list positions
             // shift when the reply lacks a field.
@@ -90,7 +90,7 @@ public partial class ObsClient : IRequestClient{
         {
             var result = await FetchJsonAsync2("SaveStreamSettings", null).ConfigureAwait(false);
 
-            ApiPayload hr = JsonConvert.DeserializeObject<ApiPayload>(result.Data[""].ToString());
+            ApiPayload hr = JsonConvert.DeserializeObject<ApiPayload>(result.ResponseData[""].ToString());
             return hr;
         }
     }

@@ -7,7 +7,7 @@ using WebSocketSharp;
 using CloseEventArgs = WebSocketSharp.CloseEventArgs;
 using WebSocket = WebSocketSharp.WebSocket;
 
-public partial class ObsWebsocket : IRequestClient
+public partial class ObsWebsocketClient : IRequestClient
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void CloseSocket()
@@ -116,7 +116,7 @@ public partial class ObsWebsocket : IRequestClient
 			socket = null;
 		}
 		receiveState = null;
-		IsRunning = false;
+		IsOpen = false;
 		IsConnected = false;
 	}
 

@@ -9,7 +9,7 @@ using WebSocketSharp;
 /// <summary>
 /// Websocket adapter from OBS Websocket v5 protocol.
 /// </summary>
-public partial class ObsWebsocket : IRequestClient
+public partial class ObsWebsocketClient : IRequestClient
 {
     /// <exception cref="Exception"/>
     private async Task<bool> Authenticate(string passwd, IRequestContext payload)
@@ -29,7 +29,7 @@ public partial class ObsWebsocket : IRequestClient
             // The hashed response must be sent before OpenAsync(true), and IsConnected becomes
             // true only if both calls complete.
             await FetchJsonAsync2("", json).ConfigureAwait(false);
-            await OpenAsync(true).ConfigureAwait(false);
+            await GetSessionStateAsync(true).ConfigureAwait(false);
 
             IsConnected = true;
         }
@@ -59,7 +59,7 @@ public partial class ObsWebsocket : IRequestClient
     /// <exception cref="Exception"/>
     public async Task<bool> Connect(string password, string host, int port)
     {
-        IsRunning = false;
+        IsOpen = false;
         IsConnected = false;
         isClosing = false;
         authToken = password;

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public partial class ObsWebsocket : IRequestClient
+public partial class ObsWebsocketClient : IRequestClient
 {
 	public async Task<SessionState> GetSessionStateAsync(bool forceRefresh)
 	{
@@ -13,7 +13,7 @@ public partial class ObsWebsocket : IRequestClient
 		{
 			return receiveState;
 		}
-		SessionState state = MessageDecoder.Decode(await RequestPageAsync().ConfigureAwait(continueOnCapturedContext: false));
+		SessionState state = MessageDecoder.ToSceneTreeFromCollection(await GetPageResultAsync().ConfigureAwait(continueOnCapturedContext: false));
 		receiveState = state;
 		return state;
 	}
@@ -29,7 +29,7 @@ public partial class ObsWebsocket : IRequestClient
 		{
 			jObject.Add(Module.s<string>(-2068517487), Token);
 		}
-		string text = (await FetchJsonAsync2(Module.r<string>(1997134756), jObject).ConfigureAwait(continueOnCapturedContext: false)).Data.ToString();
+		string text = (await FetchJsonAsync2(Module.r<string>(1997134756), jObject).ConfigureAwait(continueOnCapturedContext: false)).ResponseData.ToString();
 		return Newtonsoft.Json.JsonConvert.DeserializeObject<Record>(text);
 	}
 
@@ -42,7 +42,7 @@ public partial class ObsWebsocket : IRequestClient
 		}
 		// Matching is exact and case-sensitive; with duplicate names the first listed entry wins,
 		// and no match gives null.
-		SessionState val = (await ListAllAsync().ConfigureAwait(continueOnCapturedContext: false)).Items.FirstOrDefault(delegate(SessionState n)
+		SessionState val = (await GetSceneListAsync().ConfigureAwait(continueOnCapturedContext: false)).SceneStates.FirstOrDefault(delegate(SessionState n)
 		{
 			return n.Name == Query;
 		});

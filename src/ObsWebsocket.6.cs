@@ -5,14 +5,14 @@ using System;
 using System.Threading.Tasks;
 using static Newtonsoft.Json.JsonConvert;
 
-public partial class ObsWebsocket : IRequestClient
+public partial class ObsWebsocketClient : IRequestClient
 {
 	public async Task<ApiResponse> Send(string message)
 	{
 		JObject jMessage = JObject.Parse(message); // Convert passed message to JObject
 
-		ApiResponse response = await Send(jMessage).ConfigureAwait(false); // Continue on to overloaded function
-		response.Json.Remove("message-id"); // Remove message id from the reply
+		ApiResponse response = await SendMessageAsync(jMessage).ConfigureAwait(false); // Continue on to overloaded function
+		response.ResponseData.Remove("message-id"); // Remove message id from the reply
 
 		return response;
 	}
@@ -44,7 +44,7 @@ public partial class ObsWebsocket : IRequestClient
 		double current = 0d;
 		if (isRetry)
 		{
-			JObject settings = await FetchObjectAsync(reportName, reportText).ConfigureAwait(false);
+			JObject settings = await BuildRequest(reportName, reportText).ConfigureAwait(false);
 			JToken token = settings["current-key"];
 			// A missing key counts as zero, so a retry with offset 5 and no stored value sends 5.
 			current = token == null ? 0d : token.Value<double>();

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 using Newtonsoft.Json.Linq;
 
-public partial class ObsWebsocket : IRequestClient
+public partial class ObsWebsocketClient : IRequestClient
 {
     /// <summary>
     /// Builds a request that sets or flips one flag of an item, sending only when its state must
@@ -32,12 +32,12 @@ public partial class ObsWebsocket : IRequestClient
         {
             // Toggle sends the inverse of the state read just before, so a change made between the
             // read and the send is overwritten.
-            payload.Add(Module.o<string>(1930311645), !status._A7MR26lUpfMxwiBa0FaZAFnamZX[index]);
+            payload.Add(Module.o<string>(1930311645), !status.Flags[index]);
         }
         else
         {
             bool enable = mode == 0;
-            if (status._A7MR26lUpfMxwiBa0FaZAFnamZX[index] == enable)
+            if (status.Flags[index] == enable)
             {
                 return true;
             }
@@ -46,11 +46,11 @@ public partial class ObsWebsocket : IRequestClient
 
         var response = await FetchJsonAsync2(Module.s<string>(-1172728294), payload).ConfigureAwait(false);
         // A reply without the status key counts as failure.
-        if (!response._zu8o5GPuwSM9uohIb11t83dmTwc.ContainsKey(Module.r<string>(2006481693)))
+        if (!response.ResponseData.ContainsKey(Module.r<string>(2006481693)))
         {
             return false;
         }
-        return string.Equals(Module.s<string>(-1958347483), response._zu8o5GPuwSM9uohIb11t83dmTwc.Value<string>(Module.p<string>(770298423)), StringComparison.OrdinalIgnoreCase);
+        return string.Equals(Module.s<string>(-1958347483), response.ResponseData.Value<string>(Module.p<string>(770298423)), StringComparison.OrdinalIgnoreCase);
     }
 
     public async Task SubmitPayload(string label, string description, long timestamp)
@@ -110,11 +110,11 @@ public partial class ObsWebsocket : IRequestClient
         }
 
         var response = await FetchJsonAsync2(requestType, payload).ConfigureAwait(false);
-        if (!response._zu8o5GPuwSM9uohIb11t83dmTwc.ContainsKey(Module.s<string>(-1358270931)))
+        if (!response.ResponseData.ContainsKey(Module.s<string>(-1358270931)))
         {
             return false;
         }
         // Success is a case-insensitive match of the status value.
-        return string.Equals(Module.o<string>(-1424034898), response._zu8o5GPuwSM9uohIb11t83dmTwc.Value<string>(Module.s<string>(-1358270931)), StringComparison.OrdinalIgnoreCase);
+        return string.Equals(Module.o<string>(-1424034898), response.ResponseData.Value<string>(Module.s<string>(-1358270931)), StringComparison.OrdinalIgnoreCase);
     }
 }

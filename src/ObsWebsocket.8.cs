@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Threading.Tasks;
 
-public partial class OBSWebsocket : IRequestClient
+public partial class ObsWebsocketClient : IRequestClient
 {
     public async Task SetSourceUrl(string sourceName, string? sourceType, Uri url)
     {

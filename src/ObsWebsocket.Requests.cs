@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 /// <summary>
 /// OBS Websocket Request API
 /// </summary>
-public partial class ObsWebsocket : IRequestClient
+public partial class ObsWebsocketClient : IRequestClient
 {
     //
     // Scene Items
@@ -20,7 +20,7 @@ public partial class ObsWebsocket : IRequestClient
     {
         // The reply is read as a flat object: every key below must be present, because indexing a
         // missing key yields null and the chained lookup or Value call then throws.
-        JObject response = await FetchJsonAsync(endpoint, payload).ConfigureAwait(false);
+        JObject response = await BuildRequest(endpoint, payload).ConfigureAwait(false);
 
         // Crop and alignment values are read as integers, while sizes, scale and position are read
         // as doubles.
@@ -49,8 +49,8 @@ public partial class ObsWebsocket : IRequestClient
         return new Item()
         {
             Name = response["name"].Value<string>(),
-            Id = response["id"].Value<long>(),
-            Visibility = response["render"].Value<bool>(),
+            ItemId = response["id"].Value<long>(),
+            Enabled = response["render"].Value<bool>(),
             Locked = response["locked"].Value<bool>(),
             Transform = t,
         };
@@ -75,7 +75,7 @@ public partial class ObsWebsocket : IRequestClient
         ApiResponse response = await FetchJsonAsync2("GetSceneItemList", args).ConfigureAwait(false);
         // The reply must hold a "sceneItems" array; it is serialized back to text and deserialized
         // into records, so field names must match the JSON.
-        return JsonConvert.DeserializeObject<List<Record>>(response.Body["sceneItems"].ToString());
+        return JsonConvert.DeserializeObject<List<Record>>(response.ResponseData["sceneItems"].ToString());
     }
 
     /// <summary>
@@ -88,16 +88,16 @@ public partial class ObsWebsocket : IRequestClient
 
         // This request takes no arguments, so null is passed.
         ApiResponse response = await FetchJsonAsync2("GetSceneList", null).ConfigureAwait(false);
-        var scenes = new SceneListResponse(response.Body);
+        var scenes = new SceneListResponse(response.ResponseData);
 
-        list.CurrentName = scenes.Current;
-        list.States = new List<SessionState>();
+        list.CurrentSceneName = scenes.Current;
+        list.SceneStates = new List<SessionState>();
 
         // Each entry is decoded in order, so the output list keeps the order of the reply.
         foreach (PageResult scene in scenes.Entries)
         {
-            SessionState s = MessageDecoder.Decode(scene);
-            list.States.Add(s);
+            SessionState s = MessageDecoder.ToSceneTreeFromCollection(scene);
+            list.SceneStates.Add(s);
         }
 
         return list;

@@ -16,8 +16,8 @@ public partial class ObsWebsocketClient : IRequestClient
 			// both the old and the new value.
 			SessionState previousState = receiveState;
 			PageResult page = new PageResult(eventData);
-			receiveState = MessageDecoder.Decode(page);
-			_aA2M2QoOrMgobHFayBlon4NFmEt?.Invoke(this, new MessageReceivedEventArgs(previousState, receiveState));
+			receiveState = MessageDecoder.ToSceneTreeFromCollection(page);
+			messageReceivedHandler?.Invoke(this, new MessageReceivedEventArgs(previousState, receiveState));
 			break;
 		}
 		case "InputMuteStateChanged":

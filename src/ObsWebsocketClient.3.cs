@@ -44,8 +44,8 @@ public partial class ObsWebsocketClient : IRequestClient
 				ApiResponse response = pending.GetResult();
 				result = new FlagResult
 				{
-					FirstFlag = ((JToken)response.Data).Value<bool>(Module.q<string>(1670692403)),
-					SecondFlag = ((JToken)response.Data).Value<bool>(Module.q<string>(-1343014857))
+					Streaming = ((JToken)response.ResponseData).Value<bool>(Module.q<string>(1670692403)),
+					Recording = ((JToken)response.ResponseData).Value<bool>(Module.q<string>(-1343014857))
 				};
 			}
 			catch (Exception exception)
@@ -105,16 +105,16 @@ public partial class ObsWebsocketClient : IRequestClient
 				ApiResponse response = pending.GetResult();
 				// A missing key yields an empty string rather than null. A key present with a JSON
 				// null value yields the token's text form.
-				string text = HasKey(response.Data, Module.q<string>(-891827669))
-					? ToText(GetTokenByKey(response.Data, Module.p<string>(-1905189371)))
+				string text = HasKey(response.ResponseData, Module.q<string>(-891827669))
+					? ToText(GetTokenByKey(response.ResponseData, Module.p<string>(-1905189371)))
 					: string.Empty;
-				string text2 = HasKey(response.Data, Module.o<string>(-1693873249))
-					? ToText(GetTokenByKey(response.Data, Module.o<string>(-1693873249)))
+				string text2 = HasKey(response.ResponseData, Module.o<string>(-1693873249))
+					? ToText(GetTokenByKey(response.ResponseData, Module.o<string>(-1693873249)))
 					: string.Empty;
 				result = new ClientSettings
 				{
-					FirstValue = text,
-					SecondValue = text2
+					ObsWebsocketVersion = text,
+					ObsStudioVersion = text2
 				};
 			}
 			catch (Exception exception)

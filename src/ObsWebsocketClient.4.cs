@@ -8,7 +8,7 @@ public partial class ObsWebsocketClient : IRequestClient
     private async Task<ApiResponse> FetchJsonAsync2(string requestType, JObject fields)
     {
         // When not running, an empty response is returned and nothing is sent.
-        if (!IsRunning)
+        if (!IsOpen)
         {
             return new ApiResponse();
         }
@@ -37,7 +37,7 @@ public partial class ObsWebsocketClient : IRequestClient
 
     private async Task<ApiResponse> SendMessageAsync(JObject request)
     {
-        if (!IsRunning)
+        if (!IsOpen)
         {
             return new ApiResponse();
         }
@@ -86,11 +86,11 @@ public partial class ObsWebsocketClient : IRequestClient
         {
             ApiResponse result = new ApiResponse();
             result.RawResponse = response;
-            result.Data = new JObject();
-            result.Data[Module.p<string>(770298423)] = response[Module.r<string>(2006481693)];
+            result.ResponseData = new JObject();
+            result.ResponseData[Module.p<string>(770298423)] = response[Module.r<string>(2006481693)];
             if (response.ContainsKey(Module.p<string>(1890780848)))
             {
-                result.Data[Module.p<string>(1890780848)] = response[Module.p<string>(1890780848)];
+                result.ResponseData[Module.p<string>(1890780848)] = response[Module.p<string>(1890780848)];
             }
 
             return result;
@@ -111,7 +111,7 @@ public partial class ObsWebsocketClient : IRequestClient
     private async Task PublishAsync(string topic)
     {
         // The follow-up is sent only when LoadAsync returns a non-null item.
-        if (await LoadAsync(topic).ConfigureAwait(false) != null)
+        if (await FindItemAsync(topic).ConfigureAwait(false) != null)
         {
             JObject fields = new JObject();
             fields.Add(Module.r<string>(-1847002295), (JToken)topic);

@@ -10,11 +10,11 @@ public partial class ObsWebsocketClient : IRequestClient
 	/// </summary>
 	private async void InitializeSession()
 	{
-		IsRunning = true;
+		IsOpen = true;
 		IRequestContext context = await ReceiveHelloAsync();
 		if (context.RequiresAuthentication)
 		{
-			if (!await AuthenticateAsync(authToken, context).ConfigureAwait(false))
+			if (!await Authenticate(authToken, context).ConfigureAwait(false))
 			{
 				// On failed authentication the session stays not connected and OnConnected is
 				// never raised.

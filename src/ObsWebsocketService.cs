@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
-public partial class ObsWebsocketService : IRequestClient
+public partial class ObsWebsocketClient : IRequestClient
 {
     public async Task<bool> SetSourceVisibility(string sceneName, string name, bool visible)
     {
@@ -12,8 +12,8 @@ public partial class ObsWebsocketService : IRequestClient
             { "source", name },
             { "render", visible }
         }).ConfigureAwait(false);
-        return response.Output.ContainsKey("")
-               && string.Equals("", response.Output.Value<string>(""), StringComparison.OrdinalIgnoreCase);
+        return response.ResponseData.ContainsKey("")
+               && string.Equals("", response.ResponseData.Value<string>(""), StringComparison.OrdinalIgnoreCase);
     }
 
     public async Task<bool> ChangeSourceVisibility(string sceneName, string name, int mode)
@@ -24,7 +24,7 @@ public partial class ObsWebsocketService : IRequestClient
         {
             // For a toggle, the requested state is the opposite of what TrySaveAsync returns, so
             // the lookup must finish before the set request goes out.
-            visible = !await TrySaveAsync(sceneName, name).ConfigureAwait(false);
+            visible = !(await FindAsync(sceneName, name).ConfigureAwait(false)).Enabled;
         }
 
         return await SetSourceVisibility(sceneName, name, visible).ConfigureAwait(false);
@@ -46,14 +46,14 @@ public partial class ObsWebsocketService : IRequestClient
 
         if (mode == 2)
         {
-            var item = await QueryItemsAsync(sceneName, name);
+            var item = await FindAsync(sceneName, name);
             // If the item cannot be found, no request is sent and the call reports failure.
             if (item == null)
             {
                 return false;
             }
 
-            payload.Add("render", !item.Visible);
+            payload.Add("render", !item.Enabled);
         }
         else
         {
@@ -61,7 +61,7 @@ public partial class ObsWebsocketService : IRequestClient
         }
 
         var response = await FetchJsonAsync2("SetSceneItemRender", payload).ConfigureAwait(false);
-        return response.Output.ContainsKey("")
-               && string.Equals("", response.Output.Value<string>(""), StringComparison.OrdinalIgnoreCase);
+        return response.ResponseData.ContainsKey("")
+               && string.Equals("", response.ResponseData.Value<string>(""), StringComparison.OrdinalIgnoreCase);
     }
 }

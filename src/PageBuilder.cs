@@ -40,7 +40,7 @@ internal static class PageBuilder
         // group.
         EntryData entry = new EntryData
         {
-            SourceName = sceneItem.ItemName,
+            SourceName = sceneItem.SourceName,
             InputKind = sceneItem.InputKind,
             Enabled = sceneItem.Enabled,
             Locked = sceneItem.IsLocked,
@@ -70,24 +70,24 @@ internal static class PageBuilder
         // shrunk to nothing. BoundsType is copied as it stands.
         entry.Transform = new ImageMetrics
         {
-            Alignment = sceneItem.Transform.Alignment.GetValueOrDefault(),
-            BoundsAlignment = sceneItem.Transform.BoundsAlignment.GetValueOrDefault(),
-            BoundsHeight = sceneItem.Transform.BoundsHeight.GetValueOrDefault(),
-            BoundsType = sceneItem.Transform.BoundsType,
-            BoundsWidth = sceneItem.Transform.BoundsWidth.GetValueOrDefault(),
-            CropBottom = sceneItem.Transform.CropBottom.GetValueOrDefault(),
-            CropLeft = sceneItem.Transform.CropLeft.GetValueOrDefault(),
-            CropRight = sceneItem.Transform.CropRight.GetValueOrDefault(),
-            CropTop = sceneItem.Transform.CropTop.GetValueOrDefault(),
-            Width = sceneItem.Transform.Width.GetValueOrDefault(),
-            Height = sceneItem.Transform.Height.GetValueOrDefault(),
-            PositionX = sceneItem.Transform.PositionX.GetValueOrDefault(),
-            PositionY = sceneItem.Transform.PositionY.GetValueOrDefault(),
-            Rotation = sceneItem.Transform.Rotation.GetValueOrDefault(),
-            ScaleX = sceneItem.Transform.ScaleX.GetValueOrDefault(1d),
-            ScaleY = sceneItem.Transform.ScaleY.GetValueOrDefault(1d),
-            SourceHeight = sceneItem.Transform.SourceHeight.GetValueOrDefault(),
-            SourceWidth = sceneItem.Transform.SourceWidth.GetValueOrDefault()
+            Alignment = sceneItem.SceneItemTransform.Alignment.GetValueOrDefault(),
+            BoundsAlignment = sceneItem.SceneItemTransform.BoundsAlignment.GetValueOrDefault(),
+            BoundsHeight = sceneItem.SceneItemTransform.BoundsHeight.GetValueOrDefault(),
+            BoundsType = sceneItem.SceneItemTransform.BoundsType,
+            BoundsWidth = sceneItem.SceneItemTransform.BoundsWidth.GetValueOrDefault(),
+            CropBottom = sceneItem.SceneItemTransform.CropBottom.GetValueOrDefault(),
+            CropLeft = sceneItem.SceneItemTransform.CropLeft.GetValueOrDefault(),
+            CropRight = sceneItem.SceneItemTransform.CropRight.GetValueOrDefault(),
+            CropTop = sceneItem.SceneItemTransform.CropTop.GetValueOrDefault(),
+            Width = sceneItem.SceneItemTransform.Width.GetValueOrDefault(),
+            Height = sceneItem.SceneItemTransform.Height.GetValueOrDefault(),
+            PositionX = sceneItem.SceneItemTransform.PositionX.GetValueOrDefault(),
+            PositionY = sceneItem.SceneItemTransform.PositionY.GetValueOrDefault(),
+            Rotation = sceneItem.SceneItemTransform.Rotation.GetValueOrDefault(),
+            ScaleX = sceneItem.SceneItemTransform.ScaleX.GetValueOrDefault(1d),
+            ScaleY = sceneItem.SceneItemTransform.ScaleY.GetValueOrDefault(1d),
+            SourceHeight = sceneItem.SceneItemTransform.SourceHeight.GetValueOrDefault(),
+            SourceWidth = sceneItem.SceneItemTransform.SourceWidth.GetValueOrDefault()
         };
         return entry;
     }

@@ -1,4 +1,4 @@
-public partial class WebSocketRequestClient : IRequestClient
+public partial class ApiClient : IRequestClient
 {
     /// <summary>
     /// Maps an anchor to an x shift: left anchors keep the offset, right anchors negate it, and any

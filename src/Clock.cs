@@ -1,0 +1,9 @@
+using System;
+
+internal static class Clock
+{
+    internal static DateTime Now()
+    {
+        return DateTime.Now;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The request client that both websocket clients implement.
+/// </summary>
+public interface IRequestClient
+{
+}
