@@ -94,7 +94,7 @@ public partial class ApiClient : IRequestClient
 		return await InvokeAsync(body).ConfigureAwait(false);
 	}
 
-	private async Task RefreshAsync(int step)
+	public async Task RefreshAsync(int step)
 	{
 		string requestType = Module.p<string>(-1510592579);
 		// Steps 1–3 pick specific request types. Any other value, including zero or negative,

@@ -72,7 +72,7 @@ public partial class ApiClient : IRequestClient
         };
     }
 
-    private async Task SwitchSceneAsync(string methodName)
+    public async Task SwitchSceneAsync(string methodName)
     {
         string text = await this.ReadMessageAsync().ConfigureAwait(false);
         // Names that differ only in case count as the same scene, so no request is sent.

@@ -1,5 +1,6 @@
 using System;
 using System.Net.WebSockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -7,10 +8,19 @@ using WebSocketSharp;
 
 public partial class ApiClient : IRequestClient
 {
+    /// <summary>
+    /// The server speaks first, and its Hello can arrive with the handshake. WebSocketSharp hands
+    /// such a message to a delegate's BeginInvoke, which .NET does not support, so the messages
+    /// already queued when the socket opens are taken from its queue and handled here.
+    /// </summary>
     private void HandleOpened(object sender, EventArgs e)
     {
-        // The server speaks first: its Hello arrives through HandleSocketMessage.
-        log.Debug("{Client} socket open", ClientLabel);
+        MethodInfo dequeue = typeof(WebSocketSharp.WebSocket).GetMethod("dequeueFromMessageEventQueue", BindingFlags.NonPublic | BindingFlags.Instance);
+        MessageEventArgs queued;
+        while ((queued = (MessageEventArgs)dequeue.Invoke(sender, null)) != null)
+        {
+            HandleSocketMessage(sender, queued);
+        }
     }
 
     /// <summary>

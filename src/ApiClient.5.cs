@@ -152,7 +152,8 @@ public partial class ApiClient : IRequestClient
 			socket.OnMessage += HandleSocketMessage;
 			// Fire-and-forget: completion arrives through HandleOpened or HandleSocketError, so
 			// returning true here does not mean the socket is open.
-			socket.ConnectAsync();
+			// WebSocketSharp's ConnectAsync relies on delegate BeginInvoke, which .NET does not support.
+			Task.Run(new Action(socket.Connect));
 			// LongRunning asks for a dedicated thread so the loop does not tie up a pool thread.
 			Task.Factory.StartNew(new Func<Task>(HandleMessagesTaskAsync), TaskCreationOptions.LongRunning);
 			Task.Factory.StartNew(new Func<Task>(ReadLoopAsync), TaskCreationOptions.LongRunning);

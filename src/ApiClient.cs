@@ -45,12 +45,12 @@ public partial class ApiClient : IRequestClient
     private EventHandler reconnected;
     private EventHandler<Exception> errorOccurred;
     private EventHandler<string> logMessage;
-    private EventHandler<MessageReceivedEventArgs> messageArrived;
-    private EventHandler initialized;
-    private EventHandler authenticated;
-    private EventHandler faulted;
-    private EventHandler disconnected;
-    private EventHandler<DataReceivedEventArgs> received;
+    public event EventHandler<MessageReceivedEventArgs> messageArrived;
+    public event EventHandler initialized;
+    public event EventHandler authenticated;
+    public event EventHandler faulted;
+    public event EventHandler disconnected;
+    public event EventHandler<DataReceivedEventArgs> received;
 
     /// <summary>
     /// Keyed by a string identifier; each entry holds the TaskCompletionSource that completes when

@@ -88,7 +88,8 @@ public partial class ObsWebsocketClient : IRequestClient
             socket.OnClose += OnSocketClose;
             socket.OnError += OnSocketError;
             socket.OnMessage += OnSocketMessage;
-            socket.ConnectAsync();
+            // WebSocketSharp's ConnectAsync relies on delegate BeginInvoke, which .NET does not support.
+            Task.Run(new Action(socket.Connect));
         }
         catch (Exception ex)
         {

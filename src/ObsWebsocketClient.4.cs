@@ -108,7 +108,7 @@ public partial class ObsWebsocketClient : IRequestClient
         throw new ProtocolException(response[Module.p<string>(1890780848)].ToString());
     }
 
-    private async Task PublishAsync(string topic)
+    public async Task PublishAsync(string topic)
     {
         // The follow-up is sent only when LoadAsync returns a non-null item.
         if (await FindItemAsync(topic).ConfigureAwait(false) != null)

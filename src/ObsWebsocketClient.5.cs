@@ -28,13 +28,13 @@ public partial class ObsWebsocketClient : IRequestClient
 		OnConnected();
 	}
 
-	private async Task SendModeRequestAsync(int phase)
+	public async Task SendModeRequestAsync(int phase)
 	{
 		string requestType = phase == 1 ? Module.r<string>(564224838) : Module.o<string>(673012954);
 		await FetchJsonAsync2(requestType, null).ConfigureAwait(false);
 	}
 
-	private async Task<bool> SendAndCheckAsync(string firstValue, int index, string secondValue, string tag)
+	public async Task<bool> SendAndCheckAsync(string firstValue, int index, string secondValue, string tag)
 	{
 		JObject _JObject = new JObject();
 		_JObject.Add(Module.o<string>(85145088), firstValue);

@@ -27,10 +27,9 @@ public partial class ObsWebsocketClient : IRequestClient
     }
 
     /// <summary>
-    /// Host and port are joined with a comma, so a host of "localhost" and port 4455 gives
-    /// "localhost,4455"; this is not the host:port form a URI expects.
+    /// The socket address: a host of "localhost" and port 4455 give "ws://localhost:4455".
     /// </summary>
-    private string Endpoint => $"{endpointHost},{endpointPort}";
+    private string Endpoint => $"ws://{endpointHost}:{endpointPort}";
     
     /// <summary>
     /// Replies are matched to callers by request id; the concurrent dictionary lets the receive
@@ -75,12 +74,12 @@ public partial class ObsWebsocketClient : IRequestClient
 
     #endregion
 
-    private EventHandler<MessageReceivedEventArgs> messageReceivedHandler;
-    private EventHandler Connecting;
-    private EventHandler Heartbeat;
-    private EventHandler Idle;
-    private EventHandler Disconnected;
-    private EventHandler<DataReceivedEventArgs> Notified;
+    public event EventHandler<MessageReceivedEventArgs> messageReceivedHandler;
+    public event EventHandler Connecting;
+    public event EventHandler Heartbeat;
+    public event EventHandler Idle;
+    public event EventHandler Disconnected;
+    public event EventHandler<DataReceivedEventArgs> Notified;
 
     #region Boolean Property
 
