@@ -15,7 +15,7 @@ public partial class ApiClient : IRequestClient
 	/// Turns off every enabled filter of the source, one after another.
 	/// </summary>
 	[AsyncStateMachine(typeof(CloseStateMachine))]
-	private Task CloseFiltersAsync(string key)
+	public Task CloseFiltersAsync(string key)
 	{
 		CloseStateMachine stateMachine = default(CloseStateMachine);
 		stateMachine.Builder = AsyncTaskMethodBuilder.Create();

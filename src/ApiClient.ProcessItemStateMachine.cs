@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 public partial class ApiClient : IRequestClient
 {
 	[AsyncStateMachine(typeof(ProcessItemStateMachine))]
-	private Task<bool> ProcessItemAsync(string sourceName, string itemName)
+	public Task<bool> ProcessItemAsync(string sourceName, string itemName)
 	{
 		ProcessItemStateMachine stateMachine = default(ProcessItemStateMachine);
 		stateMachine.Builder = AsyncTaskMethodBuilder<bool>.Create();
