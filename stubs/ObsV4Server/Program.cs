@@ -4,6 +4,7 @@
 // lacks "request-type" or "message-id", gets the protocol's error answer. It serves no request type.
 using System;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -12,6 +13,18 @@ using WebSocketSharp.Server;
 
 public class ObsV4StandIn : WebSocketBehavior
 {
+    // WebSocketSharp hands a message that arrives while the socket opens to a delegate's
+    // BeginInvoke, which .NET does not support, so such messages are taken from its queue here.
+    protected override void OnOpen()
+    {
+        MethodInfo dequeue = typeof(WebSocket).GetMethod("dequeueFromMessageEventQueue", BindingFlags.NonPublic | BindingFlags.Instance);
+        MessageEventArgs queued;
+        while ((queued = (MessageEventArgs)dequeue.Invoke(Context.WebSocket, null)) != null)
+        {
+            OnMessage(queued);
+        }
+    }
+
     protected override void OnMessage(MessageEventArgs e)
     {
         Send(Answer(e.Data).ToString(Formatting.None));
