@@ -46,9 +46,9 @@ public partial class ApiClient : IRequestClient
 				{
 					JObject jObject = CreatePayload();
 					SetPayloadField(jObject, Module.o<string>(-1542268176), ToToken(1));
-					// The caller's payload is placed under the request data field as the same
-					// object, not a copy.
-					SetPayloadField(jObject, "requestData", Payload);
+					// The caller's payload is placed under the data field as the same object, not a
+					// copy.
+					SetPayloadField(jObject, "d", Payload);
 					try
 					{
 						SendText(owner.socket, ToJsonText(jObject, Formatting.None, Array.Empty<JsonConverter>()));

@@ -30,9 +30,9 @@ public partial class ApiClient : IRequestClient
             return;
         }
 
-        // Only items whose ItemId is null are processed, so the id passed on is always null.
+        // Only enabled items are processed.
         foreach (SceneItem item in from sceneItem in itemList.Items
-                                   where sceneItem.ItemId == null
+                                   where sceneItem.Enabled
                                    select sceneItem
                                   )
         {
@@ -49,7 +49,7 @@ public partial class ApiClient : IRequestClient
         }
 
         foreach (SceneItem item in from sceneItem in itemList.Items
-                                   where sceneItem.ItemId == null
+                                   where sceneItem.Enabled
                                    select sceneItem
                                   )
         {

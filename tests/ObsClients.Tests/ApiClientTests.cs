@@ -46,7 +46,7 @@ public class ApiClientTests
 
         Assert.True(await client.ConnectAsync("", "127.0.0.1", server.Port));
         JObject identify = JObject.Parse(server.Next());
-        Assert.Contains("2047", identify["requestData"].Values().Select(v => v.ToString()));
+        Assert.Contains("2047", identify["d"].Values().Select(v => v.ToString()));
         Assert.True(client.IsConnected);
         server.Close(4006);
 
