@@ -18,7 +18,7 @@ public partial class ApiClient : IRequestClient
     public async Task<ClientSettings> GetSettingsAsync()
     {
         ApiResponse response = await RequestAsync(Module.r<string>(713894246), null).ConfigureAwait(false);
-        if (response == null)
+        if (response == null || response.ResponseData == null)
         {
             return null;
         }

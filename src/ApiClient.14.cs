@@ -69,9 +69,14 @@ public partial class ApiClient : IRequestClient
             throw new ProtocolException("");
         }
         ResultsResponse result = responseSource.Task.Result.ToObject<ResultsResponse>();
+        // The first result's data and status are also given as the response's own, so a single
+        // request sent through here reads like a reply to SendRequestAsync.
+        RequestResponse first = result.Results?.First?.ToObject<RequestResponse>() ?? new RequestResponse();
         retVal = new ApiResponse
         {
-            Results = JsonTokenHelpers.IsNullOrEmpty(result.Results) ? new JArray() : result.Results
+            Results = JsonTokenHelpers.IsNullOrEmpty(result.Results) ? new JArray() : result.Results,
+            ResponseData = JsonTokenHelpers.IsNullOrEmpty(first.ResponseData) ? new JObject() : first.ResponseData,
+            RequestStatus = JsonTokenHelpers.IsNullOrEmpty(first.RequestStatus) ? new JObject() : first.RequestStatus
         };
         return retVal;
     }

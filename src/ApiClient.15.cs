@@ -61,8 +61,8 @@ public partial class ApiClient : IRequestClient
         JToken jToken = result.SelectToken(Module.s<string>(-1946152562));
         if (jToken == null || JsonTokenHelpers.IsNullOrEmpty(jToken))
         {
-            this.logMessage?.Invoke(this, jToken[Module.p<string>(609175999)].ToString());
-            throw new ProtocolException(jToken[Module.q<string>(-1211284983)].ToString());
+            this.logMessage?.Invoke(this, jToken?[Module.p<string>(609175999)]?.ToString());
+            throw new ProtocolException(jToken?[Module.q<string>(-1211284983)]?.ToString());
         }
         RequestResponse response = result.ToObject<RequestResponse>();
         return new ApiResponse

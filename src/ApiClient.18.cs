@@ -29,7 +29,8 @@ public partial class ApiClient : IRequestClient
 		foreach (SceneItem item in sceneItemList.Items.Where(PredicateCache.Instance.ReadOpenFlag))
 		{
 			SceneItemList groupItems = await GetSceneItemListAsync(item.SourceName, false).ConfigureAwait(continueOnCapturedContext: false);
-			SceneItem sceneItem = groupItems.FindItemBySourceName(sourceName);
+			// A group whose fetch yields null is skipped.
+			SceneItem sceneItem = groupItems?.FindItemBySourceName(sourceName);
 			if (sceneItem != null)
 			{
 				return sceneItem;

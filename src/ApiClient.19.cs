@@ -58,7 +58,8 @@ public partial class ApiClient : IRequestClient
       { Module.q<string>(-1163655761), (JToken) secondKey }
     };
     ApiResponse response = await RequestAsync(Module.o<string>(1697738983), request).ConfigureAwait(false);
-    return ((JToken) response.ResponseData).ToObject<FilterInfo>();
+    // No reply data yields null, which callers read as no such filter.
+    return ((JToken) response.ResponseData)?.ToObject<FilterInfo>();
   }
 
   public async Task<FilterList> GetFilterListAsync(string sourceName)
@@ -68,6 +69,7 @@ public partial class ApiClient : IRequestClient
       return new FilterList();
     JObject request = new JObject() { { Module.q<string>(1850051499), (JToken) sourceName } };
     ApiResponse response = await RequestAsync(Module.p<string>(182405049), request).ConfigureAwait(false);
-    return ((JToken) response.ResponseData).ToObject<FilterList>();
+    // No reply data yields an empty list.
+    return ((JToken) response.ResponseData)?.ToObject<FilterList>() ?? new FilterList { Filters = new List<FilterInfo>() };
   }
 }

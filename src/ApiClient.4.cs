@@ -58,15 +58,15 @@ public partial class ApiClient : IRequestClient
             { 702, "Unknown error" },
             { 703, "Unknown error" }
         };
-        // Maps message opcodes 0 to 5 to their message names.
+        // Maps message opcodes 0 to 6 to their message names; the protocol has no opcode 4.
         eventNames = new Dictionary<int, string>
         {
             { 0, "Hello" },
             { 1, "Identify" },
             { 2, "Identified" },
             { 3, "Reidentify" },
-            { 4, "Event" },
-            { 5, "Request" }
+            { 5, "Event" },
+            { 6, "Request" }
         };
     }
 
@@ -115,9 +115,10 @@ public partial class ApiClient : IRequestClient
 
             break;
         }
-        // Reaching this line does not mean a reconnect finished: the loop also ends when the
-        // timeout runs out while _connecting is still set, and the method returns true either way.
+        // The loop also ends when the timeout runs out while the connecting flag is still set;
+        // that reports false and raises no OnReconnected.
         stopwatch.Reset();
+        if (isRunning) return false;
         reconnected?.Invoke(this, EventArgs.Empty);
         return true;
     }
@@ -166,12 +167,12 @@ public partial class ApiClient : IRequestClient
     public async Task ChangeFilterSettings(string sourceName, string filterName, long filterOffset)
     {
         var data = new JObject(
+            new JProperty(Constants.KeySourceName, sourceName),
             new JProperty(Constants.KeyFilterName, filterName),
             new JProperty(Constants.KeyFilterOffset, filterOffset)
             );
 
-        // The filter name and offset go out under the audio sync offset request type; sourceName
-        // is not included in the payload.
+        // The source name, filter name and offset go out under the audio sync offset request type.
         await RequestAsync(Constants.SetAudioSyncOffset, data);
     }
     #endregion

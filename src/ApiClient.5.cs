@@ -131,6 +131,11 @@ public partial class ApiClient : IRequestClient
 		isRunning = true;
 		log.Debug(Module.o<string>(284941325) + ClientLabel + Module.o<string>(-1961169283));
 		connected?.Invoke(this, EventArgs.Empty);
+		// A socket from an earlier connect is released, then closed, so none of its events
+		// reach the new connection.
+		WebSocket previous = socket;
+		ReleaseResources();
+		previous?.Close();
 		cancellation = new CancellationTokenSource();
 		try
 		{
@@ -160,10 +165,12 @@ public partial class ApiClient : IRequestClient
 		}
 		catch (Exception ex)
 		{
-			// Failures during setup are reported through the error event and resources released;
-			// the method still returns true.
+			// Failures during setup are reported through the error event, resources released and
+			// false returned.
 			errorOccurred?.Invoke(this, ex);
 			ReleaseResources();
+			isRunning = false;
+			return false;
 		}
 		// isRunning only covers the setup phase and is cleared whether setup succeeded or failed.
 		isRunning = false;

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using WebSocketSharp;
@@ -17,14 +18,14 @@ public partial class ApiClient : IRequestClient
         // continuation off any captured context, so callers that block on the task do not
         // deadlock.
         var response = await RequestAsync("GetSceneList", null).ConfigureAwait(false);
-        // The response is read as a flat string map, so a nested or array value is not kept as
-        // such and no per-scene array is read.
-        var jsonObject = response.ResponseData.ToObject<Dictionary<string, string>>();
+        // The response's string values are read as a flat map; the scene array is read below. No
+        // reply data leaves the list empty.
+        var jsonObject = response.ResponseData?.Properties().Where(p => p.Value.Type == JTokenType.String).ToDictionary(p => p.Name, p => p.Value.ToString());
         var ret = new List<string>();
         if (jsonObject != null)
         {
             // Each key adds at most one entry, and null or empty values are skipped, so the list
-            // holds zero to six strings in this fixed key order.
+            // starts with zero to six strings in this fixed key order.
             if (jsonObject.ContainsKey("scene-name") && !jsonObject["scene-name"].IsNullOrEmpty())
             {
                 ret.Add(jsonObject["scene-name"]);
@@ -48,6 +49,11 @@ public partial class ApiClient : IRequestClient
             if (jsonObject.ContainsKey("fade") && !jsonObject["fade"].IsNullOrEmpty())
             {
                 ret.Add(jsonObject["fade"]);
+            }
+            // Then each scene in the reply's scene array adds its name.
+            foreach (SceneInfo scene in response.ResponseData.ToObject<SceneList>().Scenes ?? new List<SceneInfo>())
+            {
+                ret.Add(scene.SceneName);
             }
         }
         return ret;

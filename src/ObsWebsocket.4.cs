@@ -73,6 +73,11 @@ public partial class ObsWebsocketClient : IRequestClient
             openHandler(this, EventArgs.Empty);
         }
 
+        // A socket from an earlier Connect is released, then closed, so none of its events reach
+        // the new connection.
+        WebSocket previous = socket;
+        this.HandleFailure();
+        previous?.Close();
         cancelSource = new CancellationTokenSource();
         try
         {
@@ -99,8 +104,9 @@ public partial class ObsWebsocketClient : IRequestClient
                 eventHandler(this, ex);
             }
             this.HandleFailure();
+            isDisposed = false;
+            return false;
         }
-        // Connect returns true even when setup failed and ErrorRaised fired.
         isDisposed = false;
         bool result = true;
         return result;

@@ -29,8 +29,7 @@ internal static class Sha256Base64Hasher {
 
     internal static string ComputeHash(string input) {
         using (SHA256Managed sha256 = new SHA256Managed()) {
-            // ASCII turns every non-ASCII character into '?', so such inputs can hash alike.
-            byte[] bytes = Encoding.ASCII.GetBytes(input);
+            byte[] bytes = Encoding.UTF8.GetBytes(input);
             return Convert.ToBase64String(sha256.ComputeHash(bytes));
         }
     }
@@ -39,7 +38,7 @@ internal static class Sha256Base64Hasher {
     internal static string GenerateRandomString(int length = 16) {
         string result = string.Empty;
         for (int i = 0; i < length; i++) {
-            int index = NextIndex(Module.p<string>(-765326961).Length - 1);
+            int index = NextIndex(Module.p<string>(-765326961).Length);
             char c = Module.o<string>(19592238)[index];
             result += c.ToString();
         }

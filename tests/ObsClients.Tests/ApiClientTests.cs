@@ -55,7 +55,7 @@ public class ApiClientTests
     }
 
     [Fact]
-    public async Task ARefusedConnectionEndsWithAnAbnormalClose()
+    public async Task ARefusedConnectionEndsWithAnAbnormalCloseAndABadHostFailsAtOnce()
     {
         ApiClient client = new ApiClient();
         BlockingCollection<string> events = new BlockingCollection<string>();
@@ -65,6 +65,21 @@ public class ApiClientTests
         await client.ConnectAsync("", "127.0.0.1", LoopbackServer.FreePort());
 
         Assert.Equal(new[] { "close", "status 1006" }, Take(events, "status 1006"));
+        Assert.False(await client.ConnectAsync("", "no host", 4455));
+    }
+
+    [Fact]
+    public async Task ConnectingAgainClosesTheEarlierSocket()
+    {
+        (ApiClient client, LoopbackServer first) = await Connected();
+        using (first)
+        using (LoopbackServer second = new LoopbackServer(LoopbackServer.Hello))
+        {
+            await client.ConnectAsync("", "127.0.0.1", second.Port);
+
+            Assert.Equal("closed", first.Next());
+            Assert.NotNull(second.Next());
+        }
     }
 
     [Fact]
@@ -101,6 +116,7 @@ public class ApiClientTests
         ApiClient client = new ApiClient();
 
         Assert.Null((await client.RequestAsync("GetVersion", null)).ResponseData);
+        Assert.Null(await client.GetSettingsAsync());
         Assert.Null((await client.InvokeAsync(new JObject())).Results);
         Assert.Null((await client.SendJsonAsync("{\"requestType\":\"GetVersion\"}")).ResponseData);
         await Assert.ThrowsAsync<JsonReaderException>(() => client.SendJsonAsync("not json"));
@@ -141,6 +157,7 @@ public class ApiClientTests
         ApiClient client = new ApiClient();
 
         Assert.Equal("Scene 2", await client.GetCurrentScene("{\"name\":\"Scene 2\",\"sources\":[]}"));
+        Assert.Empty(await client.GetSceneList());
         BatchResult scenes = await client.GetScenesAsync();
         Assert.Null(scenes.CurrentSceneName);
         Assert.Null(scenes.SceneStates);
@@ -168,12 +185,14 @@ public class ApiClientTests
     }
 
     [Fact]
-    public async Task AnEmptySourceNameListsNoFiltersWithoutARequest()
+    public async Task AnEmptySourceNameListsNoFiltersWithoutARequestAndNoReplyFindsNone()
     {
         ApiClient client = new ApiClient();
 
         Assert.Null((await client.GetFilterListAsync("")).Filters);
         Assert.Empty(await client.GetRecordsAsync(null));
+        Assert.Empty(await client.GetRecordsAsync("Mic"));
+        Assert.False(await client.SetFilterStateAsync("Mic", "Gain", 1));
     }
 
     [Fact]

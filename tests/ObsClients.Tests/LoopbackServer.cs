@@ -2,12 +2,13 @@ using System;
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 
 /// <summary>
 /// A websocket server on 127.0.0.1 for the tests: it greets each client with a fixed text, keeps
-/// what it receives, and sends or closes on the test's word.
+/// what it receives (and "closed" when a client goes), and sends or closes on the test's word.
 /// </summary>
 public sealed class LoopbackServer : IDisposable
 {
@@ -59,9 +60,19 @@ public sealed class LoopbackServer : IDisposable
             {
                 Send(Greeting);
             }
+            // WebSocketSharp hands a message that arrives while the socket opens to a delegate's
+            // BeginInvoke, which .NET does not support, so such messages are taken from its queue here.
+            MethodInfo dequeue = typeof(WebSocket).GetMethod("dequeueFromMessageEventQueue", BindingFlags.NonPublic | BindingFlags.Instance);
+            MessageEventArgs queued;
+            while ((queued = (MessageEventArgs)dequeue.Invoke(Context.WebSocket, null)) != null)
+            {
+                OnMessage(queued);
+            }
         }
 
         protected override void OnMessage(MessageEventArgs e) => Owner.Received.Add(e.Data);
+
+        protected override void OnClose(CloseEventArgs e) => Owner.Received.Add("closed");
 
         public void Push(string text) => Send(text);
 

@@ -58,7 +58,7 @@ public class ObsWebsocketClientTests
     }
 
     [Fact]
-    public async Task ARefusedConnectionIsReportedAsAnUncleanClose()
+    public async Task ARefusedConnectionIsReportedAsAnUncleanCloseAndABadHostFailsAtOnce()
     {
         ObsWebsocketClient client = new ObsWebsocketClient();
         BlockingCollection<WebSocketCloseStatus> closed = new BlockingCollection<WebSocketCloseStatus>();
@@ -66,6 +66,22 @@ public class ObsWebsocketClientTests
 
         Assert.True(await client.ConnectAsync("127.0.0.1", LoopbackServer.FreePort(), ""));
         Assert.Equal(WebSocketCloseStatus.InternalServerError, Session.Next(closed));
+        Assert.False(await client.Connect("", "no host", 4444));
+    }
+
+    [Fact]
+    public async Task ConnectingAgainClosesTheEarlierSocket()
+    {
+        using LoopbackServer first = new LoopbackServer(null);
+        using LoopbackServer second = new LoopbackServer(null);
+        ObsWebsocketClient client = new ObsWebsocketClient();
+        await client.Connect("", "127.0.0.1", first.Port);
+        Assert.Contains("GetAuthRequired", first.Next());
+
+        await client.Connect("", "127.0.0.1", second.Port);
+
+        Assert.Equal("closed", first.Next());
+        Assert.Contains("GetAuthRequired", second.Next());
     }
 
     [Fact]
