@@ -9,17 +9,25 @@ using WebSocketSharp;
 public partial class ApiClient : IRequestClient
 {
     /// <summary>
-    /// The server speaks first, and its Hello can arrive with the handshake. WebSocketSharp hands
-    /// such a message to a delegate's BeginInvoke, which .NET does not support, so the messages
-    /// already queued when the socket opens are taken from its queue and handled here.
+    /// The server speaks first, and its Hello can arrive with the handshake.
     /// </summary>
     private void HandleOpened(object sender, EventArgs e)
     {
+        TakeQueuedMessages(sender, HandleSocketMessage);
+    }
+
+    /// <summary>
+    /// WebSocketSharp hands a message that arrives while the socket opens to a delegate's
+    /// BeginInvoke, which .NET does not support, so the messages already queued when the socket
+    /// opens are taken from its queue and passed to handle.
+    /// </summary>
+    internal static void TakeQueuedMessages(object socket, EventHandler<MessageEventArgs> handle)
+    {
         MethodInfo dequeue = typeof(WebSocketSharp.WebSocket).GetMethod("dequeueFromMessageEventQueue", BindingFlags.NonPublic | BindingFlags.Instance);
         MessageEventArgs queued;
-        while ((queued = (MessageEventArgs)dequeue.Invoke(sender, null)) != null)
+        while ((queued = (MessageEventArgs)dequeue.Invoke(socket, null)) != null)
         {
-            HandleSocketMessage(sender, queued);
+            handle(socket, queued);
         }
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Net.WebSockets;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
@@ -143,13 +142,7 @@ public partial class ObsWebsocketClient : IRequestClient
 		flushStateMachine.Owner = this;
 		flushStateMachine.State = -1;
 		flushStateMachine.Builder.Start<FlushStateMachine>(ref flushStateMachine);
-		// A reply that arrives while the socket opens goes to a delegate's BeginInvoke in
-		// WebSocketSharp, which .NET does not support, so such messages are taken from its queue here.
-		MethodInfo dequeue = typeof(WebSocket).GetMethod("dequeueFromMessageEventQueue", BindingFlags.NonPublic | BindingFlags.Instance);
-		MessageEventArgs queued;
-		while ((queued = (MessageEventArgs)dequeue.Invoke(sender, null)) != null)
-		{
-			OnSocketMessage(sender, queued);
-		}
+		// A reply can arrive while the socket opens.
+		ApiClient.TakeQueuedMessages(sender, OnSocketMessage);
 	}
 }

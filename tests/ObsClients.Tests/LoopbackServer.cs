@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 
@@ -60,14 +59,8 @@ public sealed class LoopbackServer : IDisposable
             {
                 Send(Greeting);
             }
-            // WebSocketSharp hands a message that arrives while the socket opens to a delegate's
-            // BeginInvoke, which .NET does not support, so such messages are taken from its queue here.
-            MethodInfo dequeue = typeof(WebSocket).GetMethod("dequeueFromMessageEventQueue", BindingFlags.NonPublic | BindingFlags.Instance);
-            MessageEventArgs queued;
-            while ((queued = (MessageEventArgs)dequeue.Invoke(Context.WebSocket, null)) != null)
-            {
-                OnMessage(queued);
-            }
+            // A client's first message can arrive while the socket opens.
+            ApiClient.TakeQueuedMessages(Context.WebSocket, (_, e) => OnMessage(e));
         }
 
         protected override void OnMessage(MessageEventArgs e) => Owner.Received.Add(e.Data);
