@@ -12,21 +12,21 @@ using WebSocketSharp;
 public partial class ObsWebsocketClient : IRequestClient
 {
     /// <exception cref="Exception"/>
-    private async Task<bool> Authenticate(string passwd, IRequestContext payload)
+    private async Task<bool> Authenticate(string passwd, IRequestContext hello)
     {
         // The salt is appended to the password and hashed, then the challenge is appended to that
         // result and hashed again; both steps go through Sha256Base64Hasher, so the order of
         // concatenation matters.
-        string response = Sha256Base64Hasher.ComputeHash(Sha256Base64Hasher.ComputeHash(passwd + payload.Salt) + payload.Challenge);
+        string response = Sha256Base64Hasher.ComputeHash(Sha256Base64Hasher.ComputeHash(passwd + hello.Salt) + hello.Challenge);
 
         var json = new JObject
         {
-            { "", (JToken) response },
+            { "", response },
         };
 
         try
         {
-            // The hashed response must be sent before OpenAsync(true), and IsConnected becomes
+            // The hashed response must be sent before GetSessionStateAsync(true), and IsConnected becomes
             // true only if both calls complete.
             await FetchJsonAsync2("", json).ConfigureAwait(false);
             await GetSessionStateAsync(true).ConfigureAwait(false);
@@ -65,7 +65,7 @@ public partial class ObsWebsocketClient : IRequestClient
         authToken = password;
         endpointHost = host;
         endpointPort = port;
-        isDisposed = true;
+        isConnecting = true;
         log.Debug("" + Endpoint + "");
         var openHandler = this.openedHandler;
         if (openHandler != null)
@@ -104,11 +104,10 @@ public partial class ObsWebsocketClient : IRequestClient
                 eventHandler(this, ex);
             }
             this.HandleFailure();
-            isDisposed = false;
+            isConnecting = false;
             return false;
         }
-        isDisposed = false;
-        bool result = true;
-        return result;
+        isConnecting = false;
+        return true;
     }
 }

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 public partial class ObsWebsocketClient : IRequestClient
 {
 	/// <summary>
-	/// async void, so exceptions from the handshake are not observable by callers; IsRunning is set
+	/// async void, so exceptions from the handshake are not observable by callers; IsOpen is set
 	/// before any await so the session counts as running during the handshake.
 	/// </summary>
 	private async void InitializeSession()
@@ -36,22 +36,21 @@ public partial class ObsWebsocketClient : IRequestClient
 
 	public async Task<bool> SendAndCheckAsync(string firstValue, int index, string secondValue, string tag)
 	{
-		JObject _JObject = new JObject();
-		_JObject.Add(Module.o<string>(85145088), firstValue);
-		_JObject.Add(Module.o<string>(991042469), index);
+		JObject request = new JObject();
+		request.Add(Module.o<string>(85145088), firstValue);
+		request.Add(Module.o<string>(991042469), index);
 		// Only one of secondValue or tag is sent; tag is used when secondValue is null or empty.
 		if (string.IsNullOrEmpty(secondValue))
 		{
-			_JObject.Add(Module.o<string>(-866401140), tag);
+			request.Add(Module.o<string>(-866401140), tag);
 		}
 		else
 		{
-			_JObject.Add(Module.s<string>(-1271150225), secondValue);
+			request.Add(Module.s<string>(-1271150225), secondValue);
 		}
-		ApiResponse result = await FetchJsonAsync2(Module.r<string>(-198994410), _JObject).ConfigureAwait(false);
+		ApiResponse result = await FetchJsonAsync2(Module.r<string>(-198994410), request).ConfigureAwait(false);
 		// Success requires the key to be present and its value to match case-insensitively.
-		bool condition = result.ResponseData.ContainsKey(Module.o<string>(721204118)) && string.Equals(Module.q<string>(1246966969), result.ResponseData.Value<string>(Module.s<string>(-1358270931)), StringComparison.OrdinalIgnoreCase);
-		return condition;
+		return result.ResponseData.ContainsKey(Module.o<string>(721204118)) && string.Equals(Module.q<string>(1246966969), result.ResponseData.Value<string>(Module.s<string>(-1358270931)), StringComparison.OrdinalIgnoreCase);
 	}
 
 	private async Task<PageResult> GetPageResultAsync()

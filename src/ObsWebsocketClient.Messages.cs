@@ -14,10 +14,10 @@ public partial class ObsWebsocketClient : IRequestClient
         }
 
         JObject request = new JObject();
-        request.Add(Module.q<string>(1648272516), (JToken)requestType);
+        request.Add(Module.q<string>(1648272516), requestType);
         if (fields != null)
         {
-            request.Merge((object)fields, mergeSettings);
+            request.Merge(fields, mergeSettings);
         }
 
         try
@@ -30,8 +30,7 @@ public partial class ObsWebsocketClient : IRequestClient
             isClosing = true;
             CloseSocket();
             log.Error(Module.r<string>(-1953640268));
-            ApiResponse emptyResponse = new ApiResponse();
-            return emptyResponse;
+            return new ApiResponse();
         }
     }
 
@@ -54,11 +53,11 @@ public partial class ObsWebsocketClient : IRequestClient
         }
         while (!pendingRequests.TryAdd(messageId, responseSource));
 
-        request.Add(Module.o<string>(530386409), (JToken)messageId);
+        request.Add(Module.o<string>(530386409), messageId);
 
         log.Verbose(string.Format(Module.r<string>(1222687342), endpointHost,
-            (object)this.endpointPort,
-            (object)request.ToString(Formatting.None, Array.Empty<JsonConverter>())));
+            this.endpointPort,
+            request.ToString(Formatting.None, Array.Empty<JsonConverter>())));
 
         try
         {
@@ -110,11 +109,11 @@ public partial class ObsWebsocketClient : IRequestClient
 
     public async Task PublishAsync(string topic)
     {
-        // The follow-up is sent only when LoadAsync returns a non-null item.
+        // The follow-up is sent only when FindItemAsync returns a non-null item.
         if (await FindItemAsync(topic).ConfigureAwait(false) != null)
         {
             JObject fields = new JObject();
-            fields.Add(Module.r<string>(-1847002295), (JToken)topic);
+            fields.Add(Module.r<string>(-1847002295), topic);
             await FetchJsonAsync2(Module.r<string>(972023648), fields).ConfigureAwait(false);
         }
     }

@@ -24,7 +24,7 @@ public partial class ObsWebsocketClient : IRequestClient
 
         // Crop and alignment values are read as integers, while sizes, scale and position are read
         // as doubles.
-        var t = new ImageMetrics()
+        var transform = new ImageMetrics()
         {
             ScaleX = response["scale"]["x"].Value<double>(),
             ScaleY = response["scale"]["y"].Value<double>(),
@@ -52,7 +52,7 @@ public partial class ObsWebsocketClient : IRequestClient
             ItemId = response["id"].Value<long>(),
             Enabled = response["render"].Value<bool>(),
             Locked = response["locked"].Value<bool>(),
-            Transform = t,
+            Transform = transform,
         };
     }
 

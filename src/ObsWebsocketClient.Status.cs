@@ -14,36 +14,34 @@ public partial class ObsWebsocketClient : IRequestClient{
         /// Awaits are ConfigureAwait(false), so continuations do not return to the caller's
         /// context.
         /// </summary>
-        public async Task<Account> GetStatus(string Endpoint, string whenLiveMessage)
+        public async Task<Account> GetStatus(string requestType, string whenLiveMessage)
         {
-            JObject jo = new JObject();
-            jo.Add("request-type", Endpoint);
+            JObject request = new JObject();
+            request.Add("request-type", requestType);
             if (!string.IsNullOrEmpty(whenLiveMessage))
             {
-                jo.Add("message", whenLiveMessage);
+                request.Add("message", whenLiveMessage);
             }
 
-            // The request is always sent as "getStatus"; the caller's Endpoint travels only inside
+            // The request is always sent as "getStatus"; the caller's requestType travels only inside
             // the body as "request-type", and "message" is left out when whenLiveMessage is null
             // or empty.
-            var result = await FetchJsonAsync2("getStatus", jo).ConfigureAwait(false);
-            Account gs =
-                JsonConvert.DeserializeObject<Account>(result.ResponseData.ToString());
-            return gs;
+            var result = await FetchJsonAsync2("getStatus", request).ConfigureAwait(false);
+            return JsonConvert.DeserializeObject<Account>(result.ResponseData.ToString());
 
 
         }
 
-        public async Task<JObject> BuildRequest(string Value5, string OptionalValue)
+        public async Task<JObject> BuildRequest(string value, string optionalValue)
         {
-            JObject jo = new JObject();
-            jo.Add("", Value5);
-            if (!string.IsNullOrEmpty(OptionalValue))
+            JObject request = new JObject();
+            request.Add("", value);
+            if (!string.IsNullOrEmpty(optionalValue))
             {
-                jo.Add("", OptionalValue);
+                request.Add("", optionalValue);
             }
 
-            var result = await FetchJsonAsync2("", jo).ConfigureAwait(false);
+            var result = await FetchJsonAsync2("", request).ConfigureAwait(false);
             return result.ResponseData;
         }
 
@@ -54,35 +52,35 @@ public partial class ObsWebsocketClient : IRequestClient{
             // Reading Data as string-to-string means every field must be a JSON string; an array
             // or object value makes ToObject throw rather than being skipped.
             var results = result.ResponseData.ToObject<Dictionary<string, string>>();
-            List<string> l = new List<string>();
+            List<string> sceneList = new List<string>();
             // Fields are appended in a fixed order and absent keys are skipped, so list positions
             // shift when the reply lacks a field.
             if (results != null)
             {
                 if (results.ContainsKey("current-scene"))
                 {
-                    l.Add (results["current-scene"]);               }
+                    sceneList.Add (results["current-scene"]);               }
                 if (results.ContainsKey("sources"))
                 {
-                    l.Add(results["sources"]);
+                    sceneList.Add(results["sources"]);
 
                 }
                 if (results.ContainsKey("name"))
                 {
-                    l.Add(results["name"]);
+                    sceneList.Add(results["name"]);
                 }
                 if (results.ContainsKey("type"))
                 {
-                    l.Add(results["type"]);
+                    sceneList.Add(results["type"]);
                 }
                 if (results.ContainsKey("id"))
                 {
-                    l.Add(results["id"]);
+                    sceneList.Add(results["id"]);
                 }
 
             }
 
-            return l;
+            return sceneList;
 
         }
 
@@ -90,7 +88,6 @@ public partial class ObsWebsocketClient : IRequestClient{
         {
             var result = await FetchJsonAsync2("SaveStreamSettings", null).ConfigureAwait(false);
 
-            ApiPayload hr = JsonConvert.DeserializeObject<ApiPayload>(result.ResponseData[""].ToString());
-            return hr;
+            return JsonConvert.DeserializeObject<ApiPayload>(result.ResponseData[""].ToString());
         }
     }

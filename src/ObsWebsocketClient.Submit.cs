@@ -69,10 +69,10 @@ public partial class ObsWebsocketClient : IRequestClient
         await FetchJsonAsync2(Module.q<string>(1341688384), payload).ConfigureAwait(false);
     }
 
-    public async Task<bool> SubmitAndVerify(string value3, string category, int mode)
+    public async Task<bool> SubmitAndVerify(string value, string category, int mode)
     {
         var payload = new JObject();
-        payload.Add(Module.r<string>(64778679), value3);
+        payload.Add(Module.r<string>(64778679), value);
         if (!string.IsNullOrEmpty(category))
         {
             payload.Add(Module.q<string>(469028181), category);

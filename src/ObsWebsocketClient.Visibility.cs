@@ -22,7 +22,7 @@ public partial class ObsWebsocketClient : IRequestClient
         var visible = mode == 0;
         if (mode == 2)
         {
-            // For a toggle, the requested state is the opposite of what TrySaveAsync returns, so
+            // For a toggle, the requested state is the opposite of what FindAsync reads, so
             // the lookup must finish before the set request goes out.
             visible = !(await FindAsync(sceneName, name).ConfigureAwait(false)).Enabled;
         }

@@ -18,7 +18,7 @@ public partial class ObsWebsocketClient : IRequestClient
     private int endpointPort;
     private string authToken;
     private ClientSettings settings;
-    private bool isDisposed;
+    private bool isConnecting;
 
     public ClientSettings Settings
     {
