@@ -9,26 +9,26 @@ public partial class ApiClient : IRequestClient
     /// <summary>
     /// Sends one request that sets the item's rotation.
     /// </summary>
-    public async Task ApplyOptionsAsync(string Topic, string Body, bool IsEnabled, double Offset)
+    public async Task ApplyOptionsAsync(string sceneName, string sourceName, bool relative, double angle)
     {
-        SceneItem item = await FindSceneItemAsync(Topic, Body).ConfigureAwait(false);
+        SceneItem item = await FindSceneItemAsync(sceneName, sourceName).ConfigureAwait(false);
         double accumulator = 0d;
-        // When enabled, the angle is added to the item's current rotation, with a missing rotation
-        // counted as 0; for example 30 plus an Offset of 15 gives 45.
-        if (IsEnabled)
+        // When relative, the angle is added to the item's current rotation, with a missing rotation
+        // counted as 0; for example 30 plus an angle of 15 gives 45.
+        if (relative)
         {
             accumulator = item.SceneItemTransform.Rotation.GetValueOrDefault();
         }
         var jsonPayload = new JObject();
-        jsonPayload.Add("", item.HasSourceNameValue ? item.SourceNameValue : Topic);
+        jsonPayload.Add("", item.HasSourceNameValue ? item.SourceNameValue : sceneName);
         jsonPayload.Add("", item.ItemId);
         var transform = new JObject();
-        transform[""] = accumulator + Offset;
+        transform[""] = accumulator + angle;
         jsonPayload.Add("", transform);
         await RequestAsync("", jsonPayload).ConfigureAwait(false);
     }
 
-    public async Task<ApiResponse> InvokeAsync(JObject Request)
+    public async Task<ApiResponse> InvokeAsync(JObject request)
     {
         var retVal = new ApiResponse();
         if (!isConnected)
@@ -47,10 +47,10 @@ public partial class ApiClient : IRequestClient
         }
         while (!pendingReplies.TryAdd(requestId, responseSource));
 
-        Request.Add("", requestId);
+        request.Add("", requestId);
         var message = new JObject();
-        message.Add("", 8);
-        message.Add("", Request);
+        message.Add("", (int)MessageKind.RequestBatch);
+        message.Add("", request);
         try
         {
             socket.Send(message.ToString(Formatting.None));
@@ -58,7 +58,7 @@ public partial class ApiClient : IRequestClient
         finally
         {
             // Runs in finally, so handlers see the message even when Send throws.
-            heartbeat?.Invoke(this, message);
+            messageSent?.Invoke(this, message);
         }
 
         await responseSource.Task.ConfigureAwait(false);
@@ -81,7 +81,7 @@ public partial class ApiClient : IRequestClient
         return retVal;
     }
 
-    public async Task<ApiResponse> RequestAsync(string Filter, JObject Parameters)
+    public async Task<ApiResponse> RequestAsync(string requestType, JObject requestData)
     {
         var retVal = new ApiResponse();
         if (!isConnected)
@@ -89,10 +89,10 @@ public partial class ApiClient : IRequestClient
             return retVal;
         }
         var jsonPayload = new JObject();
-        jsonPayload.Add("", Filter);
-        if (Parameters != null)
+        jsonPayload.Add("", requestType);
+        if (requestData != null)
         {
-            jsonPayload[""] = Parameters;
+            jsonPayload[""] = requestData;
         }
         try
         {

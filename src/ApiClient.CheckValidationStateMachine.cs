@@ -10,7 +10,7 @@ using WebSocketSharp;
 public partial class ApiClient : IRequestClient
 {
 	[AsyncStateMachine(typeof(CheckValidationStateMachine))]
-	private Task<bool> TrySaveAsync(string targetKey, string itemName)
+	private Task<bool> IsItemEnabledAsync(string targetKey, string itemName)
 	{
 		CheckValidationStateMachine stateMachine = default(CheckValidationStateMachine);
 		stateMachine.Builder = AsyncTaskMethodBuilder<bool>.Create();

@@ -35,58 +35,58 @@ public partial class ApiClient : IRequestClient
 	{
 		public static readonly PredicateCache Instance = new PredicateCache();
 
-		public static Func<SceneItem, bool> IsSubscriptionOpen;
+		public static Func<SceneItem, bool> IsGroupCache;
 
-		public static Func<SceneItem, Guid> CreateSubscriptionId;
+		public static Func<SceneItem, Guid> NewItemOrderCache;
 
-		public static Func<SceneItem, bool> IsSubscriptionPending;
+		public static Func<SceneItem, bool> IsEnabledCache;
 
-		public static Func<FilterInfo, Guid> CreateRequestId;
+		public static Func<FilterInfo, Guid> NewFilterOrderCache;
 
-		public static Func<FilterInfo, bool> IsRequestComplete;
+		public static Func<FilterInfo, bool> IsFilterEnabledCache;
 
-		public static Func<SceneItem, bool> IsSubscriptionClosed;
+		public static Func<SceneItem, bool> IsShownCache;
 
-		public static Func<SceneItem, bool> IsSubscriptionInactive;
+		public static Func<SceneItem, bool> IsHiddenCache;
 
-		public static Func<SceneItem, Guid> CreateSubscriptionToken;
+		public static Func<SceneItem, Guid> NewItemKeyCache;
 
-		internal bool ReadOpenFlag(SceneItem item)
+		internal bool IsGroup(SceneItem item)
 		{
 			return item.IsGroup;
 		}
 
-		internal Guid NewSubscriptionId(SceneItem item)
+		internal Guid NewItemOrder(SceneItem item)
 		{
 			return Guid.NewGuid();
 		}
 
-		internal bool ReadClosedFlag(SceneItem item)
+		internal bool IsEnabled(SceneItem item)
 		{
 			return item.Enabled;
 		}
 
-		internal Guid NewRequestId(FilterInfo filter)
+		internal Guid NewFilterOrder(FilterInfo filter)
 		{
 			return Guid.NewGuid();
 		}
 
-		internal bool ReadRequestFlag(FilterInfo filter)
+		internal bool IsFilterEnabled(FilterInfo filter)
 		{
 			return filter.FilterEnabled;
 		}
 
-		internal bool IsClosedFlagSet(SceneItem item)
+		internal bool IsShown(SceneItem item)
 		{
 			return item.Enabled;
 		}
 
-		internal bool IsClosedFlagClear(SceneItem item)
+		internal bool IsHidden(SceneItem item)
 		{
 			return !item.Enabled;
 		}
 
-		internal Guid NewSubscriptionToken(SceneItem item)
+		internal Guid NewItemKey(SceneItem item)
 		{
 			return Guid.NewGuid();
 		}
@@ -96,7 +96,7 @@ public partial class ApiClient : IRequestClient
 	{
 		public int State;
 
-		internal bool CheckRequestFlag(FilterInfo filter)
+		internal bool IsInEnabledState(FilterInfo filter)
 		{
 			// State 2 accepts every filter; 0 or 1 accept only filters whose FilterEnabled is
 			// false or true respectively.
@@ -120,15 +120,15 @@ public partial class ApiClient : IRequestClient
 		return await SendRequestAsync(json).ConfigureAwait(false);
 	}
 
-	public async Task<bool> ConnectAsync(string address, string text, int id)
+	public async Task<bool> ConnectAsync(string password, string host, int port)
 	{
 		isConnected = false;
-		serverVersion = address;
-		clientId = id;
-		clientLabel = text;
+		this.password = password;
+		this.port = port;
+		this.host = host;
 		isReady = false;
 		closeRequested = false;
-		isRunning = true;
+		isConnecting = true;
 		log.Debug(Module.o<string>(284941325) + ClientLabel + Module.o<string>(-1961169283));
 		connected?.Invoke(this, EventArgs.Empty);
 		// A socket from an earlier connect is released, then closed, so none of its events
@@ -141,16 +141,16 @@ public partial class ApiClient : IRequestClient
 		{
 			// SingleReader lets the channel skip multi-reader synchronisation, so only one
 			// consumer loop may read each queue.
-			outgoingQueue = Channel.CreateUnbounded<QueuedMessage>(new UnboundedChannelOptions
+			inboundQueue = Channel.CreateUnbounded<QueuedMessage>(new UnboundedChannelOptions
 			{
 				SingleReader = true
 			});
-			receiveQueue = Channel.CreateUnbounded<QueuedMessage>(new UnboundedChannelOptions
+			dispatchQueue = Channel.CreateUnbounded<QueuedMessage>(new UnboundedChannelOptions
 			{
 				SingleReader = true
 			});
-			// The socket connects to ws://text:id; address is the password for the auth hash.
-			socket = new WebSocket(string.Format("ws://{0}:{1}", clientLabel, clientId));
+			// The socket connects to ws://host:port; the password goes into the auth hash.
+			socket = new WebSocket(string.Format("ws://{0}:{1}", this.host, this.port));
 			socket.OnOpen += HandleOpened;
 			socket.OnClose += HandleSocketClosed;
 			socket.OnError += HandleSocketError;
@@ -169,11 +169,11 @@ public partial class ApiClient : IRequestClient
 			// false returned.
 			errorOccurred?.Invoke(this, ex);
 			ReleaseResources();
-			isRunning = false;
+			isConnecting = false;
 			return false;
 		}
-		// isRunning only covers the setup phase and is cleared whether setup succeeded or failed.
-		isRunning = false;
+		// isConnecting only covers the setup phase and is cleared whether setup succeeded or failed.
+		isConnecting = false;
 		return true;
 	}
 

@@ -15,7 +15,7 @@ using ObsWebSocketException = ObsWebSocket.Core.Common.ObsWebSocketException;
 
 public partial class ApiClient : IRequestClient
 {
-    private static readonly ILogger log = Log.ForContext("SourceContext", "ObsWebSocket [plugin]");
+    private static readonly ILogger log = Log.ForContext(LoggingConstants.SourceContext, "ObsWebSocket [plugin]");
 
     public ApiClient()
     {
@@ -84,8 +84,7 @@ public partial class ApiClient : IRequestClient
         var response = (await SendRequestAsync(json)).ResponseData;
         // A source entry with no child values yields a null name rather than being dropped, so the
         // list keeps one slot per entry the reply returned.
-        var resp = response.GetValue(Constants.KeySources).Select(s => s.HasValues ? s[Constants.KeyName].ToString() : null).ToList();
-        return resp;
+        return response.GetValue(Constants.KeySources).Select(s => s.HasValues ? s[Constants.KeyName].ToString() : null).ToList();
 
     }
 
@@ -106,7 +105,7 @@ public partial class ApiClient : IRequestClient
             // closing the connection rather than a reconnect result.
             if (closeRequested) throw new ObsWebSocketException(ObsWebSocketError.ConnectionClosedByHost);
 
-            if (isRunning)
+            if (isConnecting)
             {
                 // Polls the connecting flag every 100 ms until it clears.
                 await Task.Delay(100);
@@ -118,24 +117,24 @@ public partial class ApiClient : IRequestClient
         // The loop also ends when the timeout runs out while the connecting flag is still set;
         // that reports false and raises no OnReconnected.
         stopwatch.Reset();
-        if (isRunning) return false;
+        if (isConnecting) return false;
         reconnected?.Invoke(this, EventArgs.Empty);
         return true;
     }
 
     #endregion
-    #region OBSWebsocketSharp Events
+    #region Get Current Scene
 
-    public async Task<string> GetCurrentScene(string b)
+    public async Task<string> GetCurrentScene(string replyText)
     {
         // Reads the scene name from the raw reply text passed in, not from a request sent over the
         // socket.
-        var currentscene = JObject.Parse(b)[Constants.KeyName.ToString()];
-        log.Debug("{CurrentScene}", currentscene?.ToString());
-        var jsonstring = JObject.Parse(b);
+        var currentScene = JObject.Parse(replyText)[Constants.KeyName];
+        log.Debug("{CurrentScene}", currentScene?.ToString());
+        var reply = JObject.Parse(replyText);
         // The reply is parsed a second time here; a missing name key makes the indexer return null
         // and ToString throw.
-        return jsonstring[Constants.KeyName.ToString()].ToString();
+        return reply[Constants.KeyName].ToString();
     }
     
 
@@ -149,10 +148,10 @@ public partial class ApiClient : IRequestClient
     /// </summary>
     public async Task GetMicrophoneInfo(string source)
     {
-        var unnecessary2 = new ObsGetMicrophoneInfo(source);
+        var request = new ObsGetMicrophoneInfo(source);
 
         // The reply is awaited but not read, so this call only completes or fails.
-        var response = await SendJsonAsync(JsonConvert.SerializeObject(unnecessary2));
+        var response = await SendJsonAsync(JsonConvert.SerializeObject(request));
         
     }
 

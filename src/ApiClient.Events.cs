@@ -14,21 +14,21 @@ public partial class ApiClient : IRequestClient
 		if (type == Module.p<string>(-702144827))
 		{
 			string key = payload.Data.Value<string>(Module.q<string>(-570654965));
-			// Session data is replaced only when the reload returns items. On null the old options
-			// stay and no stateChanged event is raised.
+			// Session data is replaced only when the reload returns items. On null the old state
+			// stays and no messageArrived event is raised.
 			SceneItemList items = await GetSceneItemListAsync(key, true);
 			if (items != null)
 			{
 				// The previous state is captured before the overwrite so listeners get both the
 				// old and new values.
-				SessionState previous = this.options;
-				this.options = PageBuilder.ToSessionState(items, key);
+				SessionState previous = this.sessionState;
+				this.sessionState = PageBuilder.ToSessionState(items, key);
 				// Each handler is copied to a local before the null check, so an unsubscribe
 				// between check and call cannot cause a null invocation.
 				EventHandler<MessageReceivedEventArgs> stateHandler = this.messageArrived;
 				if (stateHandler != null)
 				{
-					stateHandler(this, new MessageReceivedEventArgs(previous, this.options));
+					stateHandler(this, new MessageReceivedEventArgs(previous, this.sessionState));
 				}
 			}
 		}

@@ -10,67 +10,67 @@ using WebSocketSharp;
 
 public partial class ApiClient : IRequestClient
 {
-	public async Task<string> SelectFilterAsync(string target, string endpoint, int attempts)
+	public async Task<string> SelectFilterAsync(string target, string sourceName, int enabledState)
 	{
 		QueryContext context = new QueryContext
 		{
-			State = attempts
+			State = enabledState
 		};
-		FilterList list = await GetFilterListAsync(endpoint).ConfigureAwait(continueOnCapturedContext: false);
-		// Keeps only entries passing CheckRequestFlag, orders them by a key from NewRequestId and
+		FilterList list = await GetFilterListAsync(sourceName).ConfigureAwait(continueOnCapturedContext: false);
+		// Keeps only entries passing IsInEnabledState, orders them by a random key and
 		// takes the first; null when nothing matches.
-		FilterInfo options = Enumerable.FirstOrDefault(Enumerable.OrderBy(Enumerable.Where(list.Filters, context.CheckRequestFlag), PredicateCache.Instance.NewRequestId));
-		if (options == null)
+		FilterInfo filter = Enumerable.FirstOrDefault(Enumerable.OrderBy(Enumerable.Where(list.Filters, context.IsInEnabledState), PredicateCache.Instance.NewFilterOrder));
+		if (filter == null)
 		{
 			return null;
 		}
-		// Passes the filter's current enabled state as 1 or 0; a failed insert yields null rather
+		// Passes the filter's current enabled state as 1 or 0; a filter not found yields null rather
 		// than the name.
-		if (!await SetFilterStateAsync(endpoint, options.FilterName, options.FilterEnabled ? 1 : 0).ConfigureAwait(continueOnCapturedContext: false))
+		if (!await SetFilterStateAsync(sourceName, filter.FilterName, filter.FilterEnabled ? 1 : 0).ConfigureAwait(continueOnCapturedContext: false))
 		{
 			return null;
 		}
-		return options.FilterName;
+		return filter.FilterName;
 	}
 
 	public async Task<bool> SendModeRequestAsync(int mode)
 	{
-		string requestType = _MvCJtB8XhBjHvjMatiAIwv2g_uzd.q<string>(-1614842949);
+		string requestType = Module.q<string>(-1614842949);
 		// Any mode other than 1 or 2 keeps this default request.
 		if (mode == 1)
 		{
-			requestType = _MvCJtB8XhBjHvjMatiAIwv2g_uzd.s<string>(-1168514371);
+			requestType = Module.s<string>(-1168514371);
 		}
 		if (mode == 2)
 		{
-			requestType = _MvCJtB8XhBjHvjMatiAIwv2g_uzd.s<string>(1030287204);
+			requestType = Module.s<string>(1030287204);
 		}
 		// The response is not inspected, so the method always reports true.
 		await RequestAsync(requestType, null).ConfigureAwait(continueOnCapturedContext: false);
 		return true;
 	}
 
-	public async Task<bool> SetFilterStateAsync(string title, string description, int kind)
+	public async Task<bool> SetFilterStateAsync(string sourceName, string filterName, int mode)
 	{
-		FilterInfo filter = await LookupAsync(title, description).ConfigureAwait(continueOnCapturedContext: false);
+		FilterInfo filter = await LookupAsync(sourceName, filterName).ConfigureAwait(continueOnCapturedContext: false);
 		// False means only that the filter was not found.
 		if (filter == null)
 		{
 			return false;
 		}
 		JObject payload = new JObject();
-		payload.Add(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.p<string>(1420207749), title);
-		payload.Add(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.s<string>(228929443), description);
-		// Kind 2 flips the state read above; any other kind enables only when it is 0.
-		if (kind != 2)
+		payload.Add(Module.p<string>(1420207749), sourceName);
+		payload.Add(Module.s<string>(228929443), filterName);
+		// Mode 2 flips the state read above; any other mode enables only when it is 0.
+		if (mode != 2)
 		{
-			payload.Add(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.s<string>(23657735), kind == 0);
+			payload.Add(Module.s<string>(23657735), mode == 0);
 		}
 		else
 		{
-			payload.Add(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.r<string>(-1147389585), !filter.FilterEnabled);
+			payload.Add(Module.r<string>(-1147389585), !filter.FilterEnabled);
 		}
-		await RequestAsync(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.r<string>(545530964), payload).ConfigureAwait(continueOnCapturedContext: false);
+		await RequestAsync(Module.r<string>(545530964), payload).ConfigureAwait(continueOnCapturedContext: false);
 		return true;
 	}
 }

@@ -5,15 +5,15 @@ using Newtonsoft.Json.Linq;
 public partial class ApiClient : IRequestClient
 {
 	/// <summary>
-	/// Looks in the scene's top level first, then inside each item selected by ReadOpenFlag; the
+	/// Looks in the scene's top level first, then inside each item selected by IsGroup; the
 	/// first match wins, so a top-level item shadows a same-named item in a group.
 	/// </summary>
 	public async Task<SceneItem> FindSceneItemAsync(string sceneName, string sourceName)
 	{
 		if (string.IsNullOrEmpty(sceneName))
 		{
-			// An empty or null scene name falls back to the name from ReadMessageAsync.
-			sceneName = await ReadMessageAsync();
+			// An empty or null scene name falls back to the name from GetCurrentProgramSceneAsync.
+			sceneName = await GetCurrentProgramSceneAsync();
 		}
 		SceneItemList sceneItemList = await GetSceneItemListAsync(sceneName, false);
 		// A missing list or item set yields null, not an exception.
@@ -26,7 +26,7 @@ public partial class ApiClient : IRequestClient
 		{
 			return rootItem;
 		}
-		foreach (SceneItem item in sceneItemList.Items.Where(PredicateCache.Instance.ReadOpenFlag))
+		foreach (SceneItem item in sceneItemList.Items.Where(PredicateCache.Instance.IsGroup))
 		{
 			SceneItemList groupItems = await GetSceneItemListAsync(item.SourceName, false).ConfigureAwait(continueOnCapturedContext: false);
 			// A group whose fetch yields null is skipped.
@@ -43,13 +43,12 @@ public partial class ApiClient : IRequestClient
 	{
 		if (string.IsNullOrEmpty(sceneName))
 		{
-			sceneName = await ReadMessageAsync();
+			sceneName = await GetCurrentProgramSceneAsync();
 		}
-		JObject jObject = new JObject();
-		jObject.Add("sceneName", sceneName);
-		jObject.Add("itemName", itemName);
-		JObject requestData = jObject;
+		JObject requestData = new JObject();
+		requestData.Add("sceneName", sceneName);
+		requestData.Add("itemName", itemName);
 		// Reads "id" from the response data as an int.
-		return ((JToken)(await RequestAsync("/api/scene-items/id", requestData).ConfigureAwait(continueOnCapturedContext: false)).ResponseData).Value<int>("id");
+		return (await RequestAsync("/api/scene-items/id", requestData).ConfigureAwait(continueOnCapturedContext: false)).ResponseData.Value<int>("id");
 	}
 }

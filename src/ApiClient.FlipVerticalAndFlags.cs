@@ -52,14 +52,14 @@ public partial class ApiClient : IRequestClient
     private async Task<SessionState> GetSessionStateAsync(bool reload)
     {
         // The cached state is reused unless a reload is asked for or nothing has been loaded yet.
-        if (!reload && options != null)
+        if (!reload && sessionState != null)
         {
-            return options;
+            return sessionState;
         }
 
-        string message = await ReadMessageAsync().ConfigureAwait(false);
+        string message = await GetCurrentProgramSceneAsync().ConfigureAwait(false);
         SessionState state = await LoadSessionAsync(message).ConfigureAwait(false);
-        options = state;
+        sessionState = state;
         return state;
     }
 }

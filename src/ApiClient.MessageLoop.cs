@@ -7,14 +7,14 @@ using System.Threading.Tasks;
 public partial class ApiClient : IRequestClient
 {
         /// <summary>
-        /// Single consumer of outgoingQueue: request replies complete their pending tasks here, and
-        /// every other message kind is forwarded to receiveQueue.
+        /// Single consumer of inboundQueue: request replies complete their pending tasks here, and
+        /// every other message kind is forwarded to dispatchQueue.
         /// </summary>
         private async Task HandleMessagesTaskAsync()
 		{
-			while (await outgoingQueue.Reader.WaitToReadAsync())
+			while (await inboundQueue.Reader.WaitToReadAsync())
 			{
-                while (outgoingQueue.Reader.TryRead(out var messageContext))
+                while (inboundQueue.Reader.TryRead(out var messageContext))
                 {
 	                if (messageContext.Kind == MessageKind.RequestResponse)
 	                {
@@ -22,8 +22,8 @@ public partial class ApiClient : IRequestClient
 	                }
 	                else
 	                {
-						// When receiveQueue is null, non-reply messages are dropped.
-						receiveQueue?.Writer.TryWrite(messageContext);
+						// When dispatchQueue is null, non-reply messages are dropped.
+						dispatchQueue?.Writer.TryWrite(messageContext);
 	                }
                 }
 			}
@@ -39,30 +39,29 @@ public partial class ApiClient : IRequestClient
         {
 	        isConnected = true;
 	        var negotiatedRpcVersion = sessionParameters.Value<int>(Module.s<string>(1334204267));
-	        var responseData = new JObject();
-	        responseData[Module.q<string>(927509655)] = negotiatedRpcVersion;
-	        responseData[Module.s<string>(1128932559)] = true;
-	        var activitySub = sessionParameters.SelectToken(Module.o<string>(-1272429825));
-	        if (activitySub != null)
+	        var identifyData = new JObject();
+	        identifyData[Module.q<string>(927509655)] = negotiatedRpcVersion;
+	        identifyData[Module.s<string>(1128932559)] = true;
+	        var authentication = sessionParameters.SelectToken(Module.o<string>(-1272429825));
+	        if (authentication != null)
 	        {
-		        if (!JsonTokenHelpers.IsNullOrEmpty(activitySub))
+		        if (!JsonTokenHelpers.IsNullOrEmpty(authentication))
 		        {
-			        var jobject = (JObject)activitySub;
-			        var inputActivityState = jobject[Module.r<string>(1853109035)];
-			        var inputShowState = jobject[Module.s<string>(-576418817)];
-			        // Two-stage SHA-256: serverVersion is concatenated with the first field and
-			        // hashed, then that Base64 result is concatenated with the second field and
+			        var challenge = authentication[Module.r<string>(1853109035)];
+			        var salt = authentication[Module.s<string>(-576418817)];
+			        // Two-stage SHA-256: password is concatenated with the salt and
+			        // hashed, then that Base64 result is concatenated with the challenge and
 			        // hashed again. Both stages must keep this order to match the server's
 			        // expectation.
-			        var base64Secret = Sha256Base64Hasher.ComputeHash(serverVersion + inputShowState?.ToString());
-			        var base64Response = Sha256Base64Hasher.ComputeHash(base64Secret + inputActivityState?.ToString());
-			        responseData[Module.p<string>(544701866)] = base64Response;
+			        var base64Secret = Sha256Base64Hasher.ComputeHash(password + salt?.ToString());
+			        var base64Response = Sha256Base64Hasher.ComputeHash(base64Secret + challenge?.ToString());
+			        identifyData[Module.p<string>(544701866)] = base64Response;
 		        }
 	        }
 	        // Event subscription mask sent with the reply; 2047 has the low eleven bits set.
-	        responseData[Module.s<string>(-1973862631)] = 2047;
+	        identifyData[Module.s<string>(-1973862631)] = 2047;
 
-	        await NotifyAsync(responseData);
+	        await NotifyAsync(identifyData);
         }
 
 		private async Task StartSessionAsync()

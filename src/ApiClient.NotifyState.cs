@@ -45,7 +45,7 @@ public partial class ApiClient : IRequestClient
 				if (owner.isConnected)
 				{
 					JObject jObject = CreatePayload();
-					SetPayloadField(jObject, Module.o<string>(-1542268176), ToToken(1));
+					SetPayloadField(jObject, Module.o<string>(-1542268176), ToToken((int)MessageKind.Identify));
 					// The caller's payload is placed under the data field as the same object, not a
 					// copy.
 					SetPayloadField(jObject, "d", Payload);
@@ -61,7 +61,7 @@ public partial class ApiClient : IRequestClient
 						{
 							// Listeners receive the full envelope that was sent, not only the
 							// caller's payload.
-							owner.heartbeat?.Invoke(owner, jObject);
+							owner.messageSent?.Invoke(owner, jObject);
 						}
 					}
 				}

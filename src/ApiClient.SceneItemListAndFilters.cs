@@ -11,7 +11,7 @@ public partial class ApiClient : IRequestClient
   /// </summary>
   public async Task<SceneItemList> GetSceneItemListAsync(string sceneName, bool expandGroups)
   {
-    JObject request = new JObject() { { Module.s<string>(371023439), (JToken) sceneName } };
+    JObject request = new JObject() { { Module.s<string>(371023439), sceneName } };
     ApiResponse response = await RequestAsync(Module.q<string>(947677123), request).ConfigureAwait(false);
     if (response == null)
     {
@@ -25,7 +25,7 @@ public partial class ApiClient : IRequestClient
     }
     if (!response.ResponseData.HasValues)
       return null;
-    SceneItemList list = ((JToken) response.ResponseData).ToObject<SceneItemList>();
+    SceneItemList list = response.ResponseData.ToObject<SceneItemList>();
     if (list.Items == null)
       return null;
     if (!expandGroups)
@@ -50,16 +50,16 @@ public partial class ApiClient : IRequestClient
     return list;
   }
 
-  public async Task<FilterInfo> LookupAsync(string firstKey, string secondKey)
+  public async Task<FilterInfo> LookupAsync(string sourceName, string filterName)
   {
     JObject request = new JObject()
     {
-      { Module.p<string>(1420207749), (JToken) firstKey },
-      { Module.q<string>(-1163655761), (JToken) secondKey }
+      { Module.p<string>(1420207749), sourceName },
+      { Module.q<string>(-1163655761), filterName }
     };
     ApiResponse response = await RequestAsync(Module.o<string>(1697738983), request).ConfigureAwait(false);
     // No reply data yields null, which callers read as no such filter.
-    return ((JToken) response.ResponseData)?.ToObject<FilterInfo>();
+    return response.ResponseData?.ToObject<FilterInfo>();
   }
 
   public async Task<FilterList> GetFilterListAsync(string sourceName)
@@ -67,9 +67,9 @@ public partial class ApiClient : IRequestClient
     // A null or empty name returns an empty FilterList without sending a request.
     if (string.IsNullOrEmpty(sourceName))
       return new FilterList();
-    JObject request = new JObject() { { Module.q<string>(1850051499), (JToken) sourceName } };
+    JObject request = new JObject() { { Module.q<string>(1850051499), sourceName } };
     ApiResponse response = await RequestAsync(Module.p<string>(182405049), request).ConfigureAwait(false);
     // No reply data yields an empty list.
-    return ((JToken) response.ResponseData)?.ToObject<FilterList>() ?? new FilterList { Filters = new List<FilterInfo>() };
+    return response.ResponseData?.ToObject<FilterList>() ?? new FilterList { Filters = new List<FilterInfo>() };
   }
 }

@@ -53,7 +53,7 @@ public partial class ApiClient : IRequestClient
                                    select sceneItem
                                   )
         {
-            // Per item, UsesPrimaryKey picks key; otherwise altKey, which is null when omitted.
+            // Per item, a group picks key; otherwise altKey, which is null when omitted.
             await this.TryUpdateState(item.IsGroup ? key : altKey, item.ItemId, false).ConfigureAwait(false);
         }
     }

@@ -21,7 +21,7 @@ public partial class ApiClient : IRequestClient
 		{
 			return new BatchResult();
 		}
-		SceneList sceneList = ((JToken)response.ResponseData).ToObject<SceneList>();
+		SceneList sceneList = response.ResponseData.ToObject<SceneList>();
 		BatchResult result = new BatchResult();
 		result.CurrentSceneName = sceneList.CurrentProgramSceneName;
 		result.SceneStates = new List<SessionState>();
@@ -54,14 +54,13 @@ public partial class ApiClient : IRequestClient
 
 	public async Task<Account> GetAccountAsync(string name)
 	{
-		JObject jObject = new JObject();
-		jObject.Add(Module.p<string>(-2007005658), (JToken)name);
-		JObject request = jObject;
+		JObject request = new JObject();
+		request.Add(Module.p<string>(-2007005658), name);
 		ApiResponse response = await RequestAsync(Module.o<string>(41443188), request).ConfigureAwait(continueOnCapturedContext: false);
 		return new Account
 		{
 			Name = name,
-			IsActive = ((JToken)response.ResponseData).Value<bool>(Module.s<string>(-1950143061))
+			IsActive = response.ResponseData.Value<bool>(Module.s<string>(-1950143061))
 		};
 	}
 }

@@ -17,7 +17,7 @@ public partial class ApiClient : IRequestClient
             return new ApiResponse();
         }
         TaskCompletionSource<JObject> completion;
-        string text;
+        string requestId;
         // Draws ids until TryAdd succeeds, so a duplicate id never replaces a request that is
         // still waiting.
         do
@@ -25,19 +25,18 @@ public partial class ApiClient : IRequestClient
             // Continuations run asynchronously so the reader that completes this task is not made
             // to run the caller's code inline.
             completion = new TaskCompletionSource<JObject>(TaskCreationOptions.RunContinuationsAsynchronously);
-            text = Sha256Base64Hasher.GenerateRandomString(16);
+            requestId = Sha256Base64Hasher.GenerateRandomString(16);
         }
-        while (!this.pendingRequests.TryAdd(text, completion));
-        request.Add(Module.q<string>(331719411), text);
-        JObject jObject = new JObject();
+        while (!this.pendingRequests.TryAdd(requestId, completion));
+        request.Add(Module.q<string>(331719411), requestId);
+        JObject message = new JObject();
         // Opcode 6 wraps the request in the protocol envelope: "op" plus payload "d".
-        jObject.Add("op", 6);
-        jObject.Add("d", request);
-        JObject obj = jObject;
+        message.Add("op", (int)MessageKind.Request);
+        message.Add("d", request);
         try
         {
-            string txt = obj.ToString(Formatting.None, Array.Empty<JsonConverter>());
-            log.Verbose(string.Format(Module.q<string>(1443704085), this.clientLabel, this.clientId, txt));
+            string txt = message.ToString(Formatting.None, Array.Empty<JsonConverter>());
+            log.Verbose(string.Format(Module.q<string>(1443704085), this.host, this.port, txt));
             this.socket.Send(txt);
         }
         catch (InvalidOperationException)
@@ -72,17 +71,16 @@ public partial class ApiClient : IRequestClient
         };
     }
 
-    public async Task SwitchSceneAsync(string methodName)
+    public async Task SwitchSceneAsync(string sceneName)
     {
-        string text = await this.ReadMessageAsync().ConfigureAwait(false);
+        string currentScene = await this.GetCurrentProgramSceneAsync().ConfigureAwait(false);
         // Names that differ only in case count as the same scene, so no request is sent.
-        if (string.Equals(methodName, text, StringComparison.OrdinalIgnoreCase))
+        if (string.Equals(sceneName, currentScene, StringComparison.OrdinalIgnoreCase))
         {
             return;
         }
         JObject sceneRequest = new JObject();
-        sceneRequest.Add("sceneName", methodName);
-        JObject json = sceneRequest;
-        await this.RequestAsync("SetCurrentProgramScene", json).ConfigureAwait(false);
+        sceneRequest.Add("sceneName", sceneName);
+        await this.RequestAsync("SetCurrentProgramScene", sceneRequest).ConfigureAwait(false);
     }
 }

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 public partial class ApiClient : IRequestClient
 {
     /// <summary>
-    /// מחזיר רשומה לפי מפתח ותחום.
+    /// Returns the record of the filter found by key and scope.
     /// </summary>
     private async Task<Record> FetchRecordAsync(string key, string scope)
     {
@@ -11,14 +11,14 @@ public partial class ApiClient : IRequestClient
     }
 
     /// <summary>
-    /// טוען את מצב הסשן עבור המזהה; אם המזהה ריק הוא נקרא קודם.
+    /// Loads the session state of the scene named by the identifier; an empty identifier is read first.
     /// </summary>
     private async Task<SessionState> LoadSessionAsync(string identifier)
     {
         // An empty or null identifier is replaced by the next message read, so the session is
         // always loaded for a concrete identifier.
         if(string.IsNullOrEmpty(identifier))
-            identifier = await ReadMessageAsync().ConfigureAwait(false);
+            identifier = await GetCurrentProgramSceneAsync().ConfigureAwait(false);
 
         SceneItemList sceneItems = await GetSceneItemListAsync(identifier, true).ConfigureAwait(false);
         // A null result yields an empty SessionState rather than null, so callers never receive
@@ -30,7 +30,7 @@ public partial class ApiClient : IRequestClient
     }
 
     /// <summary>
-    /// מחזיר פריט לפי מפתח ותחום.
+    /// Returns the scene item found by key and scope.
     /// </summary>
     private async Task<Item> GetItemAsync(string key, string scope)
     {

@@ -11,8 +11,8 @@ using WebSocketSharp;
 public partial class ApiClient : IRequestClient
 {
     /// <summary>
-    /// Requests the server's identity, version and supported request list, caches the result in
-    /// LastRequest, and returns it; returns null without touching the cache when no response
+    /// Requests the server's versions and supported image formats, caches the result in
+    /// State, and returns it; returns null without touching the cache when no response
     /// arrives.
     /// </summary>
     public async Task<ClientSettings> GetSettingsAsync()
@@ -23,22 +23,21 @@ public partial class ApiClient : IRequestClient
             return null;
         }
 
-        string id = response.ResponseData.Value<string>(Module.q<string>(-710216154));
-        string name = response.ResponseData.Value<string>(Module.r<string>(-748937712));
+        string websocketVersion = response.ResponseData.Value<string>(Module.q<string>(-710216154));
+        string studioVersion = response.ResponseData.Value<string>(Module.r<string>(-748937712));
         ClientSettings settings = new ClientSettings
         {
-            ObsWebsocketVersion = id,
-            ObsStudioVersion = name,
+            ObsWebsocketVersion = websocketVersion,
+            ObsStudioVersion = studioVersion,
             SupportedImageFormats = new List<string>()
         };
 
         JToken token;
-        // Items keeps its empty list unless the field is present and is a JSON array, so callers
-        // never see null Items.
+        // SupportedImageFormats keeps its empty list unless the field is present and is a JSON array, so callers
+        // never see null SupportedImageFormats.
         if (response.ResponseData.TryGetValue(Module.r<string>(-1355021844), out token) && token.Type == JTokenType.Array)
         {
-            JArray items = (JArray)token;
-            settings.SupportedImageFormats = items.ToObject<List<string>>();
+            settings.SupportedImageFormats = token.ToObject<List<string>>();
         }
 
         State = settings;
@@ -49,10 +48,10 @@ public partial class ApiClient : IRequestClient
     {
         // Outer wait blocks until data is available and ends only when the channel is completed;
         // the inner loop drains everything already queued. Kinds not listed are skipped.
-        while (await receiveQueue.Reader.WaitToReadAsync())
+        while (await dispatchQueue.Reader.WaitToReadAsync())
         {
             QueuedMessage message;
-            while (receiveQueue.Reader.TryRead(out message))
+            while (dispatchQueue.Reader.TryRead(out message))
             {
                 switch (message.Kind)
                 {

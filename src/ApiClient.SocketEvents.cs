@@ -40,13 +40,13 @@ public partial class ApiClient : IRequestClient
         string text = e.IsText ? e.Data : Encoding.UTF8.GetString(e.RawData);
         JObject message = JObject.Parse(text);
         messageReceived?.Invoke(this, message);
-        outgoingQueue?.Writer.TryWrite(new QueuedMessage((MessageKind)message.Value<int>("op"), message["d"] as JObject));
+        inboundQueue?.Writer.TryWrite(new QueuedMessage((MessageKind)message.Value<int>("op"), message["d"] as JObject));
     }
 
     private void HandleSocketClosed(object sender, CloseEventArgs e)
     {
         ReleaseResources();
-        connectedHandler?.Invoke(this, EventArgs.Empty);
+        closedHandler?.Invoke(this, EventArgs.Empty);
         OnClosed((WebSocketCloseStatus)e.Code);
     }
 
@@ -68,8 +68,8 @@ public partial class ApiClient : IRequestClient
     /// </summary>
     private void ReleaseResources()
     {
-        outgoingQueue?.Writer.TryComplete();
-        receiveQueue?.Writer.TryComplete();
+        inboundQueue?.Writer.TryComplete();
+        dispatchQueue?.Writer.TryComplete();
         cancellation?.Cancel();
         if (socket != null)
         {
@@ -98,7 +98,7 @@ public partial class ApiClient : IRequestClient
     /// <summary>
     /// The name of the scene now on program; null when no answer came.
     /// </summary>
-    private async Task<string> ReadMessageAsync()
+    private async Task<string> GetCurrentProgramSceneAsync()
     {
         ApiResponse response = await RequestAsync("GetCurrentProgramScene", null).ConfigureAwait(false);
         return response.ResponseData?.Value<string>("currentProgramSceneName");

@@ -16,30 +16,30 @@ public partial class ApiClient : IRequestClient
 
     private bool closeRequested = false;
     private bool isReady;
-    private string clientLabel;
-    private int clientId;
-    private string serverVersion;
+    private string host;
+    private int port;
+    private string password;
     private string ClientLabel
     {
-        // Builds the prefix used to tag output, e.g. clientLabel "main" and clientId 3 give
-        // "[OBSWebsocket] main:3".
-        get => string.Format("[OBSWebsocket] {0}:{1}", clientLabel, clientId);
+        // Builds the prefix used to tag output, e.g. host "localhost" and port 4455 give
+        // "[OBSWebsocket] localhost:4455".
+        get => string.Format("[OBSWebsocket] {0}:{1}", host, port);
     }
 
     private ClientSettings state;
     public ClientSettings State { get => state; protected set => state = value; }
 
     private EventHandler<object> messageReceived;
-    private EventHandler<object> heartbeat;
+    private EventHandler<object> messageSent;
 
-    private bool isRunning;
+    private bool isConnecting;
     private WebSocketSharp.WebSocket socket;
     private CancellationTokenSource cancellation;
-    private Channel<QueuedMessage> outgoingQueue;
-    private Channel<QueuedMessage> receiveQueue;
+    private Channel<QueuedMessage> inboundQueue;
+    private Channel<QueuedMessage> dispatchQueue;
 
     private EventHandler connected;
-    private EventHandler connectedHandler;
+    private EventHandler closedHandler;
     private EventHandler<WebSocketCloseStatus> closeReceived;
     private EventHandler reconnecting;
     private EventHandler reconnected;
@@ -61,7 +61,7 @@ public partial class ApiClient : IRequestClient
 
     private readonly ConcurrentDictionary<string, TaskCompletionSource<JObject>> pendingReplies = new ConcurrentDictionary<string, TaskCompletionSource<JObject>>();
 
-    private SessionState options;
+    private SessionState sessionState;
     /// <summary>
     /// With these settings, merged arrays combine element by element instead of being replaced, and
     /// null values in the incoming object never overwrite existing values.
@@ -132,27 +132,26 @@ public partial class ApiClient : IRequestClient
     }
 
     /// <summary>
-    /// Subscribers to this event are stored in the heartbeat field, not in a field named after the
-    /// event, so raising code must read heartbeat.
+    /// Subscribers to this event are stored in the messageSent field and get each message sent.
     /// </summary>
     public event EventHandler<object> EventLogColor {
         add {
             EventHandler<object> log;
-            EventHandler<object> logOld = heartbeat;
+            EventHandler<object> logOld = messageSent;
             do {
                 log = logOld;
                 EventHandler<object> logNew = (EventHandler<object>)System.Delegate.Combine(log, value);
-                logOld = System.Threading.Interlocked.CompareExchange(ref heartbeat, logNew, log);
+                logOld = System.Threading.Interlocked.CompareExchange(ref messageSent, logNew, log);
             } while (logOld != log);
         }
 
         remove {
             EventHandler<object> log;
-            EventHandler<object> logOld = heartbeat;
+            EventHandler<object> logOld = messageSent;
             do {
                 log = logOld;
                 EventHandler<object> logNew = (EventHandler<object>)System.Delegate.Remove(logOld, value);
-                logOld = System.Threading.Interlocked.CompareExchange(ref heartbeat, logNew, log);
+                logOld = System.Threading.Interlocked.CompareExchange(ref messageSent, logNew, log);
             } while (logOld != log);
         }
     }
@@ -187,27 +186,26 @@ public partial class ApiClient : IRequestClient
     }
 
     /// <summary>
-    /// OnClose stores its handlers in the connectedHandler field, so code that raises the close
-    /// notification reads connectedHandler, not connected.
+    /// OnClose stores its handlers in the closedHandler field.
     /// </summary>
     public event EventHandler OnClose {
         add {
             EventHandler log;
-            EventHandler logOld = connectedHandler;
+            EventHandler logOld = closedHandler;
             do {
                 log = logOld;
                 EventHandler logNew = (EventHandler)System.Delegate.Combine(log, value);
-                logOld = System.Threading.Interlocked.CompareExchange(ref connectedHandler, logNew, log);
+                logOld = System.Threading.Interlocked.CompareExchange(ref closedHandler, logNew, log);
             } while (logOld != log);
         }
 
         remove {
             EventHandler log;
-            EventHandler logOld = connectedHandler;
+            EventHandler logOld = closedHandler;
             do {
                 log = logOld;
                 EventHandler logNew = (EventHandler)System.Delegate.Remove(logOld, value);
-                logOld = System.Threading.Interlocked.CompareExchange(ref connectedHandler, logNew, log);
+                logOld = System.Threading.Interlocked.CompareExchange(ref closedHandler, logNew, log);
             } while (logOld != log);
         }
     }
