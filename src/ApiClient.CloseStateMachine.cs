@@ -72,7 +72,7 @@ public partial class ApiClient : IRequestClient
 					}
 					// The predicate delegate is cached and built once, then reused for every later
 					// call.
-					IEnumerable<FilterInfo> enumerable = Enumerable.Where(awaiter.GetResult().Filters, PredicateCache.IsFilterEnabledCache ?? (PredicateCache.IsFilterEnabledCache = new Func<FilterInfo, bool>(PredicateCache.Instance.IsFilterEnabled)));
+					IEnumerable<FilterInfo> enumerable = Enumerable.Where(awaiter.GetResult().Filters, PredicateCache.IsRequestComplete ?? (PredicateCache.IsRequestComplete = new Func<FilterInfo, bool>(PredicateCache.Instance.ReadRequestFlag)));
 					// Kept in a field because the loop can suspend and must resume from the same
 					// enumerator.
 					entryEnumerator = enumerable.GetEnumerator();

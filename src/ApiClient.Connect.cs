@@ -35,58 +35,58 @@ public partial class ApiClient : IRequestClient
 	{
 		public static readonly PredicateCache Instance = new PredicateCache();
 
-		public static Func<SceneItem, bool> IsGroupCache;
+		public static Func<SceneItem, bool> IsSubscriptionOpen;
 
-		public static Func<SceneItem, Guid> NewItemOrderCache;
+		public static Func<SceneItem, Guid> CreateSubscriptionId;
 
-		public static Func<SceneItem, bool> IsEnabledCache;
+		public static Func<SceneItem, bool> IsSubscriptionPending;
 
-		public static Func<FilterInfo, Guid> NewFilterOrderCache;
+		public static Func<FilterInfo, Guid> CreateRequestId;
 
-		public static Func<FilterInfo, bool> IsFilterEnabledCache;
+		public static Func<FilterInfo, bool> IsRequestComplete;
 
-		public static Func<SceneItem, bool> IsShownCache;
+		public static Func<SceneItem, bool> IsSubscriptionClosed;
 
-		public static Func<SceneItem, bool> IsHiddenCache;
+		public static Func<SceneItem, bool> IsSubscriptionInactive;
 
-		public static Func<SceneItem, Guid> NewItemKeyCache;
+		public static Func<SceneItem, Guid> CreateSubscriptionToken;
 
-		internal bool IsGroup(SceneItem item)
+		internal bool ReadOpenFlag(SceneItem item)
 		{
 			return item.IsGroup;
 		}
 
-		internal Guid NewItemOrder(SceneItem item)
+		internal Guid NewSubscriptionId(SceneItem item)
 		{
 			return Guid.NewGuid();
 		}
 
-		internal bool IsEnabled(SceneItem item)
+		internal bool ReadClosedFlag(SceneItem item)
 		{
 			return item.Enabled;
 		}
 
-		internal Guid NewFilterOrder(FilterInfo filter)
+		internal Guid NewRequestId(FilterInfo filter)
 		{
 			return Guid.NewGuid();
 		}
 
-		internal bool IsFilterEnabled(FilterInfo filter)
+		internal bool ReadRequestFlag(FilterInfo filter)
 		{
 			return filter.FilterEnabled;
 		}
 
-		internal bool IsShown(SceneItem item)
+		internal bool IsClosedFlagSet(SceneItem item)
 		{
 			return item.Enabled;
 		}
 
-		internal bool IsHidden(SceneItem item)
+		internal bool IsClosedFlagClear(SceneItem item)
 		{
 			return !item.Enabled;
 		}
 
-		internal Guid NewItemKey(SceneItem item)
+		internal Guid NewSubscriptionToken(SceneItem item)
 		{
 			return Guid.NewGuid();
 		}
@@ -96,7 +96,7 @@ public partial class ApiClient : IRequestClient
 	{
 		public int State;
 
-		internal bool IsInEnabledState(FilterInfo filter)
+		internal bool CheckRequestFlag(FilterInfo filter)
 		{
 			// State 2 accepts every filter; 0 or 1 accept only filters whose FilterEnabled is
 			// false or true respectively.

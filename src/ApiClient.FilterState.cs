@@ -17,9 +17,9 @@ public partial class ApiClient : IRequestClient
 			State = enabledState
 		};
 		FilterList list = await GetFilterListAsync(sourceName).ConfigureAwait(continueOnCapturedContext: false);
-		// Keeps only entries passing IsInEnabledState, orders them by a random key and
+		// Keeps only entries passing CheckRequestFlag, orders them by a key from NewRequestId and
 		// takes the first; null when nothing matches.
-		FilterInfo filter = Enumerable.FirstOrDefault(Enumerable.OrderBy(Enumerable.Where(list.Filters, context.IsInEnabledState), PredicateCache.Instance.NewFilterOrder));
+		FilterInfo filter = Enumerable.FirstOrDefault(Enumerable.OrderBy(Enumerable.Where(list.Filters, context.CheckRequestFlag), PredicateCache.Instance.NewRequestId));
 		if (filter == null)
 		{
 			return null;
@@ -35,15 +35,15 @@ public partial class ApiClient : IRequestClient
 
 	public async Task<bool> SendModeRequestAsync(int mode)
 	{
-		string requestType = Module.q<string>(-1614842949);
+		string requestType = _MvCJtB8XhBjHvjMatiAIwv2g_uzd.q<string>(-1614842949);
 		// Any mode other than 1 or 2 keeps this default request.
 		if (mode == 1)
 		{
-			requestType = Module.s<string>(-1168514371);
+			requestType = _MvCJtB8XhBjHvjMatiAIwv2g_uzd.s<string>(-1168514371);
 		}
 		if (mode == 2)
 		{
-			requestType = Module.s<string>(1030287204);
+			requestType = _MvCJtB8XhBjHvjMatiAIwv2g_uzd.s<string>(1030287204);
 		}
 		// The response is not inspected, so the method always reports true.
 		await RequestAsync(requestType, null).ConfigureAwait(continueOnCapturedContext: false);
@@ -59,18 +59,18 @@ public partial class ApiClient : IRequestClient
 			return false;
 		}
 		JObject payload = new JObject();
-		payload.Add(Module.p<string>(1420207749), sourceName);
-		payload.Add(Module.s<string>(228929443), filterName);
+		payload.Add(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.p<string>(1420207749), sourceName);
+		payload.Add(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.s<string>(228929443), filterName);
 		// Mode 2 flips the state read above; any other mode enables only when it is 0.
 		if (mode != 2)
 		{
-			payload.Add(Module.s<string>(23657735), mode == 0);
+			payload.Add(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.s<string>(23657735), mode == 0);
 		}
 		else
 		{
-			payload.Add(Module.r<string>(-1147389585), !filter.FilterEnabled);
+			payload.Add(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.r<string>(-1147389585), !filter.FilterEnabled);
 		}
-		await RequestAsync(Module.r<string>(545530964), payload).ConfigureAwait(continueOnCapturedContext: false);
+		await RequestAsync(_MvCJtB8XhBjHvjMatiAIwv2g_uzd.r<string>(545530964), payload).ConfigureAwait(continueOnCapturedContext: false);
 		return true;
 	}
 }

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 public partial class ApiClient : IRequestClient
 {
 	/// <summary>
-	/// Looks in the scene's top level first, then inside each item selected by IsGroup; the
+	/// Looks in the scene's top level first, then inside each item selected by ReadOpenFlag; the
 	/// first match wins, so a top-level item shadows a same-named item in a group.
 	/// </summary>
 	public async Task<SceneItem> FindSceneItemAsync(string sceneName, string sourceName)
@@ -26,7 +26,7 @@ public partial class ApiClient : IRequestClient
 		{
 			return rootItem;
 		}
-		foreach (SceneItem item in sceneItemList.Items.Where(PredicateCache.Instance.IsGroup))
+		foreach (SceneItem item in sceneItemList.Items.Where(PredicateCache.Instance.ReadOpenFlag))
 		{
 			SceneItemList groupItems = await GetSceneItemListAsync(item.SourceName, false).ConfigureAwait(continueOnCapturedContext: false);
 			// A group whose fetch yields null is skipped.

@@ -65,7 +65,7 @@ public partial class ApiClient : IRequestClient
 						num = (State = -1);
 					}
 					// A random order from a fresh Guid per item; the first item is the pick.
-					entry = Enumerable.FirstOrDefault(Enumerable.OrderBy(awaiter.GetResult().Items, PredicateCache.NewItemOrderCache ?? (PredicateCache.NewItemOrderCache = new Func<SceneItem, Guid>(PredicateCache.Instance.NewItemOrder))));
+					entry = Enumerable.FirstOrDefault(Enumerable.OrderBy(awaiter.GetResult().Items, PredicateCache.CreateSubscriptionId ?? (PredicateCache.CreateSubscriptionId = new Func<SceneItem, Guid>(PredicateCache.Instance.NewSubscriptionId))));
 					if (entry == null)
 					{
 						result = null;

@@ -17,40 +17,40 @@ public partial class ApiClient : IRequestClient {
         // Extension without its leading dot, e.g. "clip.mp4" gives "mp4"; a path with no extension
         // gives an empty string.
         string streamType = Path.GetExtension(filePath).Trim('.');
-        var request = new JObject();
-        request.Add("destination", filePath);
-        request.Add("d", streamType ?? "");
-        request.Add("op", code);
+        var StartStreaming = new JObject();
+        StartStreaming.Add("destination", filePath);
+        StartStreaming.Add("d", streamType ?? "");
+        StartStreaming.Add("op", code);
         // A non-empty key is sent instead of the fallback request type; the two fields are never
         // both sent.
         if (!string.IsNullOrEmpty(token)) {
-            request.Add("stream-key", token);
+            StartStreaming.Add("stream-key", token);
         } else {
-            request.Add("request-type", fallback);
+            StartStreaming.Add("request-type", fallback);
         }
-        var response = await RequestAsync("StartStreaming", request).ConfigureAwait(false);
-        return response.RequestStatus.Value<int>("status") == 100;
+        var r = await RequestAsync("StartStreaming", StartStreaming).ConfigureAwait(false);
+        return r.RequestStatus.Value<int>("status") == 100;
     }
 
     public async Task<string> GetVersion() {
-        var response = await RequestAsync("GetVersion", null).ConfigureAwait(false);
-        return response.ResponseData.Value<string>("version");
+        var r = await RequestAsync("GetVersion", null).ConfigureAwait(false);
+        return r.ResponseData.Value<string>("version");
     }
 
     public async Task<SceneItemList> GetOutputList(string name) {
-        var request = new JObject();
-        request.Add("name", name);
-        var response = await RequestAsync("GetOutputList", request).ConfigureAwait(false);
-        var list = response.ResponseData.ToObject<SceneItemList>();
+        var GetOutputList = new JObject();
+        GetOutputList.Add("name", name);
+        var r = await RequestAsync("GetOutputList", GetOutputList).ConfigureAwait(false);
+        var ret = r.ResponseData.ToObject<SceneItemList>();
         // A response with no items gives an empty list, never a null Items.
-        if (list.Items == null) {
+        if (ret.Items == null) {
             return new SceneItemList { Items = new List<SceneItem>() };
         }
         // Each item is tagged with the requested scene name.
-        foreach (var item in list.Items) {
-            item.SourceNameValue = name;
+        foreach (var i in ret.Items) {
+            i.SourceNameValue = name;
         }
-        return list;
+        return ret;
     }
 
 }

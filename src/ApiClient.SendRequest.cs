@@ -17,7 +17,7 @@ public partial class ApiClient : IRequestClient
             return new ApiResponse();
         }
         TaskCompletionSource<JObject> completion;
-        string requestId;
+        string text;
         // Draws ids until TryAdd succeeds, so a duplicate id never replaces a request that is
         // still waiting.
         do
@@ -25,17 +25,18 @@ public partial class ApiClient : IRequestClient
             // Continuations run asynchronously so the reader that completes this task is not made
             // to run the caller's code inline.
             completion = new TaskCompletionSource<JObject>(TaskCreationOptions.RunContinuationsAsynchronously);
-            requestId = Sha256Base64Hasher.GenerateRandomString(16);
+            text = Sha256Base64Hasher.GenerateRandomString(16);
         }
-        while (!this.pendingRequests.TryAdd(requestId, completion));
-        request.Add(Module.q<string>(331719411), requestId);
-        JObject message = new JObject();
+        while (!this.pendingRequests.TryAdd(text, completion));
+        request.Add(Module.q<string>(331719411), text);
+        JObject jObject = new JObject();
         // Opcode 6 wraps the request in the protocol envelope: "op" plus payload "d".
-        message.Add("op", (int)MessageKind.Request);
-        message.Add("d", request);
+        jObject.Add("op", 6);
+        jObject.Add("d", request);
+        JObject obj = jObject;
         try
         {
-            string txt = message.ToString(Formatting.None, Array.Empty<JsonConverter>());
+            string txt = obj.ToString(Formatting.None, Array.Empty<JsonConverter>());
             log.Verbose(string.Format(Module.q<string>(1443704085), this.host, this.port, txt));
             this.socket.Send(txt);
         }
@@ -71,16 +72,17 @@ public partial class ApiClient : IRequestClient
         };
     }
 
-    public async Task SwitchSceneAsync(string sceneName)
+    public async Task SwitchSceneAsync(string methodName)
     {
-        string currentScene = await this.GetCurrentProgramSceneAsync().ConfigureAwait(false);
+        string text = await this.GetCurrentProgramSceneAsync().ConfigureAwait(false);
         // Names that differ only in case count as the same scene, so no request is sent.
-        if (string.Equals(sceneName, currentScene, StringComparison.OrdinalIgnoreCase))
+        if (string.Equals(methodName, text, StringComparison.OrdinalIgnoreCase))
         {
             return;
         }
         JObject sceneRequest = new JObject();
-        sceneRequest.Add("sceneName", sceneName);
-        await this.RequestAsync("SetCurrentProgramScene", sceneRequest).ConfigureAwait(false);
+        sceneRequest.Add("sceneName", methodName);
+        JObject json = sceneRequest;
+        await this.RequestAsync("SetCurrentProgramScene", json).ConfigureAwait(false);
     }
 }

@@ -18,33 +18,34 @@ public partial class ObsWebsocketClient : IRequestClient
 		return state;
 	}
 
-	public async Task<Record> CreateAsync(string name = null, string label = null, string token = null)
+	public async Task<Record> CreateAsync(string name = null, string Label = null, string Token = null)
 	{
-		JObject request = new JObject();
-		request.Add(Module.q<string>(1850051499), name);
-		request.Add(Module.q<string>(-1163655761), label);
+		Newtonsoft.Json.Linq.JObject jObject = new Newtonsoft.Json.Linq.JObject();
+		jObject.Add(Module.q<string>(1850051499), name);
+		jObject.Add(Module.q<string>(-1163655761), Label);
 		// The token key is added only for a non-empty token; name and label are always sent, even
 		// when null.
-		if (!string.IsNullOrEmpty(token))
+		if (!string.IsNullOrEmpty(Token))
 		{
-			request.Add(Module.s<string>(-2068517487), token);
+			jObject.Add(Module.s<string>(-2068517487), Token);
 		}
-		string text = (await FetchJsonAsync2(Module.r<string>(1997134756), request).ConfigureAwait(continueOnCapturedContext: false)).ResponseData.ToString();
-		return JsonConvert.DeserializeObject<Record>(text);
+		string text = (await FetchJsonAsync2(Module.r<string>(1997134756), jObject).ConfigureAwait(continueOnCapturedContext: false)).ResponseData.ToString();
+		return Newtonsoft.Json.JsonConvert.DeserializeObject<Record>(text);
 	}
 
-	public async Task<SessionState> FindItemAsync(string sceneName)
+	public async Task<SessionState> FindItemAsync(string Query)
 	{
 		// Null or empty queries return null without listing entries.
-		if (string.IsNullOrEmpty(sceneName))
+		if (string.IsNullOrEmpty(Query))
 		{
 			return null;
 		}
 		// Matching is exact and case-sensitive; with duplicate names the first listed entry wins,
 		// and no match gives null.
-		return (await GetSceneListAsync().ConfigureAwait(continueOnCapturedContext: false)).SceneStates.FirstOrDefault(delegate(SessionState n)
+		SessionState val = (await GetSceneListAsync().ConfigureAwait(continueOnCapturedContext: false)).SceneStates.FirstOrDefault(delegate(SessionState n)
 		{
-			return n.Name == sceneName;
+			return n.Name == Query;
 		});
+		return val;
 	}
 }

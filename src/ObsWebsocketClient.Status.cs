@@ -14,34 +14,36 @@ public partial class ObsWebsocketClient : IRequestClient{
         /// Awaits are ConfigureAwait(false), so continuations do not return to the caller's
         /// context.
         /// </summary>
-        public async Task<Account> GetStatus(string requestType, string whenLiveMessage)
+        public async Task<Account> GetStatus(string Endpoint, string whenLiveMessage)
         {
-            JObject request = new JObject();
-            request.Add("request-type", requestType);
+            JObject jo = new JObject();
+            jo.Add("request-type", Endpoint);
             if (!string.IsNullOrEmpty(whenLiveMessage))
             {
-                request.Add("message", whenLiveMessage);
+                jo.Add("message", whenLiveMessage);
             }
 
-            // The request is always sent as "getStatus"; the caller's requestType travels only inside
+            // The request is always sent as "getStatus"; the caller's Endpoint travels only inside
             // the body as "request-type", and "message" is left out when whenLiveMessage is null
             // or empty.
-            var result = await FetchJsonAsync2("getStatus", request).ConfigureAwait(false);
-            return JsonConvert.DeserializeObject<Account>(result.ResponseData.ToString());
+            var result = await FetchJsonAsync2("getStatus", jo).ConfigureAwait(false);
+            Account gs =
+                JsonConvert.DeserializeObject<Account>(result.ResponseData.ToString());
+            return gs;
 
 
         }
 
-        public async Task<JObject> BuildRequest(string value, string optionalValue)
+        public async Task<JObject> BuildRequest(string Value5, string OptionalValue)
         {
-            JObject request = new JObject();
-            request.Add("", value);
-            if (!string.IsNullOrEmpty(optionalValue))
+            JObject jo = new JObject();
+            jo.Add("", Value5);
+            if (!string.IsNullOrEmpty(OptionalValue))
             {
-                request.Add("", optionalValue);
+                jo.Add("", OptionalValue);
             }
 
-            var result = await FetchJsonAsync2("", request).ConfigureAwait(false);
+            var result = await FetchJsonAsync2("", jo).ConfigureAwait(false);
             return result.ResponseData;
         }
 
@@ -52,35 +54,35 @@ public partial class ObsWebsocketClient : IRequestClient{
             // Reading Data as string-to-string means every field must be a JSON string; an array
             // or object value makes ToObject throw rather than being skipped.
             var results = result.ResponseData.ToObject<Dictionary<string, string>>();
-            List<string> sceneList = new List<string>();
+            List<string> l = new List<string>();
             // Fields are appended in a fixed order and absent keys are skipped, so list positions
             // shift when the reply lacks a field.
             if (results != null)
             {
                 if (results.ContainsKey("current-scene"))
                 {
-                    sceneList.Add (results["current-scene"]);               }
+                    l.Add (results["current-scene"]);               }
                 if (results.ContainsKey("sources"))
                 {
-                    sceneList.Add(results["sources"]);
+                    l.Add(results["sources"]);
 
                 }
                 if (results.ContainsKey("name"))
                 {
-                    sceneList.Add(results["name"]);
+                    l.Add(results["name"]);
                 }
                 if (results.ContainsKey("type"))
                 {
-                    sceneList.Add(results["type"]);
+                    l.Add(results["type"]);
                 }
                 if (results.ContainsKey("id"))
                 {
-                    sceneList.Add(results["id"]);
+                    l.Add(results["id"]);
                 }
 
             }
 
-            return sceneList;
+            return l;
 
         }
 
@@ -88,6 +90,7 @@ public partial class ObsWebsocketClient : IRequestClient{
         {
             var result = await FetchJsonAsync2("SaveStreamSettings", null).ConfigureAwait(false);
 
-            return JsonConvert.DeserializeObject<ApiPayload>(result.ResponseData[""].ToString());
+            ApiPayload hr = JsonConvert.DeserializeObject<ApiPayload>(result.ResponseData[""].ToString());
+            return hr;
         }
     }

@@ -11,3 +11,12 @@ internal static class Module
     internal static T r<T>(int id) => Placeholder<T>('r', id);
     internal static T s<T>(int id) => Placeholder<T>('s', id);
 }
+
+// The same string table under its other name, pointed at Module.
+internal static class _MvCJtB8XhBjHvjMatiAIwv2g_uzd
+{
+    internal static T p<T>(int id) => Module.p<T>(id);
+    internal static T q<T>(int id) => Module.q<T>(id);
+    internal static T r<T>(int id) => Module.r<T>(id);
+    internal static T s<T>(int id) => Module.s<T>(id);
+}
